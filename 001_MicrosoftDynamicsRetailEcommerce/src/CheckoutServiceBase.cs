@@ -60,7 +60,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
             {
                 // Anonymous checkout is allowed; no exception is thrown when there is no customer
                 // ID.
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 var cartId = this.ServiceUtility.GetCheckoutCartId();
 
                 // The options depend on both the checkout cart contents and the given address.
@@ -83,7 +83,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
 
             this.ExecuteAfterRequestValidation(response, () =>
             {
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 var cartId = this.ServiceUtility.GetCheckoutCartId();
 
                 // Each returned entry pairs a cart line with its valid fulfilment options.
@@ -107,7 +107,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
 
             this.ExecuteAfterRequestValidation(shoppingCartResponse, () =>
             {
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 var cartId = this.ServiceUtility.GetCheckoutCartId();
 
                 // The validator and search engine are passed so the controller can build the
@@ -130,7 +130,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
 
             this.ExecuteAfterRequestValidation(shoppingCartResponse, () =>
             {
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 var cartId = this.ServiceUtility.GetCheckoutCartId();
 
                 shoppingCartResponse.ShoppingCart = this.Controller.SetLineDeliveryOptions(cartId, customerId, selectedLineDeliveryOptions, this.ProductValidator, this.SearchEngine, dataLevel);
@@ -154,7 +154,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 // This sequence is order-dependent: the cart is read, the order is created, then
                 // items are removed and the checkout cart ID is cleared.
                 var checkoutCartId = this.ServiceUtility.GetCheckoutCartId();
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 var userName = this.ServiceUtility.GetUserName();
                 // The checkout cart is loaded before the order is created so its line IDs are
                 // still available afterwards.

@@ -30,7 +30,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 var cartId = this.ServiceUtility.GetCartIdFromPersistenceStorage(sessionType, cartType);
                 // A missing customer does not throw here, so anonymous shoppers reach the
                 // controller with whatever value this returns.
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
 
                 // Every loyalty method builds a fresh controller and configures it instead of
                 // using the shared Controller property.
@@ -54,7 +54,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
             {
                 // With no signed-in customer this does not throw; the controller decides what
                 // cards to return for that value.
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 var controller = new LoyaltyController();
                 controller.SetConfiguration(this.Configuration);
                 response.LoyaltyCards = controller.GetLoyaltyCards(customerId);
@@ -94,7 +94,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
 
             this.ExecuteAfterRequestValidation(response, () =>
             {
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 var controller = new LoyaltyController();
                 controller.SetConfiguration(this.Configuration);
                 response.LoyaltyCards = controller.GetAllLoyaltyCardsStatus(customerId);
@@ -145,7 +145,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
             this.ExecuteAfterRequestValidation(response, () =>
             {
                 var cartId = this.ServiceUtility.GetCartIdFromPersistenceStorage(sessionType, cartType);
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwIfNoCustomerIdFound: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
 
                 var controller = new LoyaltyController();
                 controller.SetConfiguration(this.Configuration);

@@ -46,7 +46,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 response,
                 () =>
                 {
-                    string customerAccount = this.ServiceUtility.GetCurrentCustomerId(resolveCatalogId: false);
+                    string customerAccount = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                     response.ListingPrices = this.Controller.GetActiveListingPrice(listingIds: listingIds, channelId: 0, catalogId: null, transactionDate: System.DateTime.UtcNow, customerAccount: customerAccount, affiliationLoyaltyTierIds: affiliationLoyaltyTierIds);                    
                 });
             
@@ -69,7 +69,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 response,
                 () =>
                 {
-                    string customerAccount = this.ServiceUtility.GetCurrentCustomerId(resolveCatalogId: false);                    
+                    string customerAccount = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);                    
                     response.ListingPrices = this.Controller.GetActiveListingPrice(listingIds: listingIds, channelId: channelId, catalogId: catalogId, transactionDate: System.DateTime.UtcNow, customerAccount: customerAccount, affiliationLoyaltyTierIds: affiliationLoyaltyTierIds);                    
                 });
             
@@ -112,7 +112,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 response,
                 () =>
                 {
-                    string customerAccount = this.ServiceUtility.GetCurrentCustomerId(resolveCatalogId: false);
+                    string customerAccount = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                     response.ListingPrices = this.Controller.GetIndependentProductPriceDiscount(listingIds: listingIds, channelId: 0, catalogId: null, customerAccount: customerAccount, affiliationLoyaltyTierIds: affiliationLoyaltyTierIds); 
                 });
             
@@ -135,7 +135,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 response,
                 () =>
                 {
-                    string customerAccount = this.ServiceUtility.GetCurrentCustomerId(resolveCatalogId: false);                    
+                    string customerAccount = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);                    
                     response.ListingPrices = this.Controller.GetIndependentProductPriceDiscount(listingIds: listingIds, channelId: channelId, catalogId: catalogId, customerAccount: customerAccount, affiliationLoyaltyTierIds: affiliationLoyaltyTierIds);                    
                 });
             

@@ -6,7 +6,6 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
     using System.Runtime.InteropServices;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers;
-    using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Diagnostics;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
 
     /// <summary>
@@ -87,10 +86,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                     // Authenticated adds pass a null cart id and rely on the customer id alone to
                     // find the cart, so the checkout flag has no effect on which cart receives the
                     // items here.
-                    customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: true);
+                    customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: true);
 
                     // Since the two carts are combined, there's no need to operate on a checkout cart
-                    response.ShoppingCart = this.Controller.AddItems(cartId: null, customerId: customerId, listings: listings, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    response.ShoppingCart = this.Controller.AddItems(shoppingCartId: null, customerId: customerId, listings: listings, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
                 else if (sessionType == SessionType.Anonymous)
                 {
@@ -98,7 +97,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                     // link to the cart; when it is empty the controller receives an empty id and
                     // customerId stays empty.
                     string transactionId = this.ServiceUtility.GetCartIdFromPersistenceStorage(sessionType: sessionType, cartType: cartType);
-                    response.ShoppingCart = this.Controller.AddItems(cartId: transactionId, customerId: customerId, listings: listings, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    response.ShoppingCart = this.Controller.AddItems(shoppingCartId: transactionId, customerId: customerId, listings: listings, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
                 else
                 {
@@ -132,14 +131,14 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
             this.ExecuteAfterRequestValidation(response, () =>
             {
                 // A null customer id is allowed so anonymous sessions can remove lines too.
-                string customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: false);
+                string customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
 
                 if (cartType == CartType.Checkout)
                 {
                     string checkoutCartId = this.ServiceUtility.GetCheckoutCartId();
                     // The checkout cart result is the one returned; the shopping cart is then
                     // given the same line ids so the two carts stay in step.
-                    response.ShoppingCart = this.Controller.RemoveItems(cartId: checkoutCartId, customerId: customerId, lineIds: lineIds, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    response.ShoppingCart = this.Controller.RemoveItems(shoppingCartId: checkoutCartId, customerId: customerId, lineIds: lineIds, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                     // The second removal's result is discarded; if the shopping cart is gone the
                     // call still runs with whatever id storage returns, and any exception it
                     // throws fails the whole request even though the checkout removal already
@@ -147,12 +146,12 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                     string shoppingCartId = this.ServiceUtility.GetShoppingCartId();
                     
                     // Do removal if the shopping cart is still there.
-                    this.Controller.RemoveItems(cartId: shoppingCartId, customerId: customerId, lineIds: lineIds, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    this.Controller.RemoveItems(shoppingCartId: shoppingCartId, customerId: customerId, lineIds: lineIds, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
                 else if (cartType == CartType.Shopping)
                 {
                     string shoppingCartId = this.ServiceUtility.GetShoppingCartId();
-                    response.ShoppingCart = this.Controller.RemoveItems(cartId: shoppingCartId, customerId: customerId, lineIds: lineIds, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    response.ShoppingCart = this.Controller.RemoveItems(shoppingCartId: shoppingCartId, customerId: customerId, lineIds: lineIds, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
                 else
                 {
@@ -179,25 +178,25 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
 
             this.ExecuteAfterRequestValidation(response, () =>
             {
-                string customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: false);
+                string customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
 
                 if (cartType == CartType.Checkout)
                 {
                     string checkoutCartId = this.ServiceUtility.GetCheckoutCartId();
                     // Same order as removal: the checkout cart is updated first and returned, then
                     // the shopping cart is given the same items.
-                    response.ShoppingCart = this.Controller.UpdateItems(cartId: checkoutCartId, customerId: customerId, items: items, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    response.ShoppingCart = this.Controller.UpdateItems(shoppingCartId: checkoutCartId, customerId: customerId, items: items, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                     // The shopping cart update result is discarded; an exception from it still
                     // surfaces through the request wrapper after the checkout cart has changed.
                     string shoppingCartId = this.ServiceUtility.GetShoppingCartId();
 
                     // Do update on best effort if the shopping cart is still there.
-                    this.Controller.UpdateItems(cartId: shoppingCartId, customerId: customerId, items: items, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    this.Controller.UpdateItems(shoppingCartId: shoppingCartId, customerId: customerId, items: items, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
                 else if (cartType == CartType.Shopping)
                 {
                     string shoppingCartId = this.ServiceUtility.GetShoppingCartId();
-                    response.ShoppingCart = this.Controller.UpdateItems(cartId: shoppingCartId, customerId: customerId, items: items, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    response.ShoppingCart = this.Controller.UpdateItems(shoppingCartId: shoppingCartId, customerId: customerId, items: items, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
                 else
                 {
@@ -232,7 +231,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 }
                 else
                 {
-                    response.ShoppingCart = this.Controller.GetAllPromotionsForShoppingCart(cartId: cartId, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    response.ShoppingCart = this.Controller.GetAllPromotionsForShoppingCart(shoppingCartId: cartId, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
             });
 
@@ -258,8 +257,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 // The cart id may be empty here; unlike GetPromotions there is no guard, so the
                 // controller decides what an empty id means.
                 var cartId = this.ServiceUtility.GetCartIdFromPersistenceStorage(sessionType: sessionType, cartType: cartType);
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: false);
-                response.ShoppingCart = this.Controller.AddOrRemovePromotionCode(cartId: cartId, customerId: customerId, promotionCode: promotionCode, isAdd: isAdd, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
+                response.ShoppingCart = this.Controller.AddOrRemovePromotionCode(shoppingCartId: cartId, customerId: customerId, promotionCode: promotionCode, isAdd: isAdd, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
             });
 
             return response;
@@ -280,7 +279,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
 
             this.ExecuteAfterRequestValidation(response, () =>
             {
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 response.KitConfigurationInformation = this.Controller.GetKitConfigurationInformation(kitProductMasterIdentifier, catalogId, kitLines, customerId, this.SearchEngine);
             });
 
@@ -324,7 +323,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 // can use an existing checkout cart as well as the shopping cart.
                 var shoppingCartId = this.ServiceUtility.GetShoppingCartId();
                 var posCartId = this.ServiceUtility.GetCheckoutCartId();
-                var customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: false);
+                var customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 SessionType sessionType = this.ServiceUtility.GetSessionType();
 
                 // For authenticated customer, if there it's no shopping cart found in the cookies, try to get one based on the customer id.
@@ -340,7 +339,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                     this.ServiceUtility.SetCartIdInPersistenceStorage(sessionType: sessionType, cartType: CartType.Shopping, cartId: shoppingCartId);
                 }
 
-                response.ShoppingCart = this.Controller.CommenceCheckout(shoppingCartId: shoppingCartId, customerId: customerId, checkoutCartId: posCartId, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine, dataLevel: dataLevel);
+                response.ShoppingCart = this.Controller.CommenceCheckout(shoppingCartId: shoppingCartId, customerId: customerId, previousCheckoutCartId: posCartId, productValidator: this.ProductValidator, searchEngine: this.SearchEngine, dataLevel: dataLevel);
 
                 // A null result is turned into an exception so a missing checkout cart id is never
                 // written to storage.
@@ -379,17 +378,17 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 }
                 else
                 {
-                    shoppingCart = this.Controller.GetShoppingCart(cartId: shoppingCartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    shoppingCart = this.Controller.GetShoppingCart(shoppingCartId: shoppingCartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
             }
             else if (sessionType == SessionType.Authenticated)
             {
                 // Throws when an authenticated session has no customer id, because every branch
                 // below needs it.
-                customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: true);
+                customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: true);
 
                 // we are logged in (customer id), use it to get the shoppping cart.
-                ShoppingCart customerShoppingCart = this.Controller.GetActiveShoppingCart(customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                ShoppingCart customerShoppingCart = this.Controller.GetActiveShoppingCart(customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
 
                 // Let's now take a look whether there is a shoppingCartId in the cookie and whether it belongs to an anonymous customer.
                 string anonymousCartId = this.ServiceUtility.GetShoppingCartIdFromPersistenceStorage(SessionType.Anonymous);
@@ -401,14 +400,14 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 if (customerShoppingCart == null && anonymousCartIdExists)
                 {
                     // Operation does not need the shipping address id.
-                    customerShoppingCart = this.Controller.ClaimAnonymousCart(cartId: anonymousCartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                    customerShoppingCart = this.Controller.ClaimAnonymousCart(shoppingCartIdToBeClaimed: anonymousCartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                 }
                 else
                 {
                     if (customerShoppingCart != null && anonymousCartIdExists)
                     {
                         // Operation does not need the shipping address id.
-                        customerShoppingCart = this.Controller.MoveItemsBetweenCarts(fromCartId: anonymousCartId, toCartId: customerShoppingCart.CartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+                        customerShoppingCart = this.Controller.MoveItemsBetweenCarts(sourceShoppingCartId: anonymousCartId, destinationShoppingCartId: customerShoppingCart.CartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
                     }
                 }
 
@@ -445,7 +444,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
             }
             else if (sessionType == SessionType.Authenticated)
             {
-                customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: true);
+                customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: true);
             }
             else
             {
@@ -455,7 +454,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
 
             // Called for both session types even when the stored checkout id is empty; the
             // controller decides the result in that case.
-            shoppingCart = this.Controller.GetShoppingCart(cartId: posCartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, productSearchEngine: this.SearchEngine);
+            shoppingCart = this.Controller.GetShoppingCart(shoppingCartId: posCartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
 
             return shoppingCart;
         }

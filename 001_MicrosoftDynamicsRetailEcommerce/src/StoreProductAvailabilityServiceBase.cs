@@ -6,7 +6,6 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
     using Diagnostics;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers;
-    using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Diagnostics;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     
     /// <summary>
@@ -52,7 +51,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
             {
                 // A null customer id is allowed so anonymous visitors can see quantities; when
                 // present it is passed to the controller with the listing ids.
-                string customerId = this.ServiceUtility.GetCurrentCustomerId(throwExceptionIfNull: false);
+                string customerId = this.ServiceUtility.GetCurrentCustomerId(isMandatory: false);
                 response.ListingAvailableQuantities = this.Controller.GetListingAvailableQuantity(listingIds, customerId);
             });
 

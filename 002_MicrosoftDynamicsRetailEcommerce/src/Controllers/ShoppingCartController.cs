@@ -7,9 +7,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
     using System.Globalization;
     using System.Linq;
     using Commerce.Runtime.DataModel;
-    using Diagnostics;
+    using Microsoft.Dynamics.Retail.Diagnostics;
 
-    using CommerceRuntimeEntities = Microsoft.Dynamics.Commerce.Runtime.Entities;
     using SdkModel = Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     using Mapper = Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers;
     using Microsoft.Dynamics.Commerce.Runtime;

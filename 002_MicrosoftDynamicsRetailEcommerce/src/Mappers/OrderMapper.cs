@@ -11,6 +11,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Storefront;
     using SalesOrder = Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models.SalesOrder;
+    using DeliveryOption = Microsoft.Dynamics.Commerce.Runtime.DataModel.DeliveryOption;
 
     /// <summary>
     /// Orders mapper contains conversion methods from/to Retail server's data types and SDK's data types.

@@ -17,6 +17,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Storefront;
     using CommerceRuntime = Microsoft.Dynamics.Commerce.Runtime;
+    using Customer = Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer;
 
     /// <summary>
     /// ShoppingCart Mapper.
