@@ -1,0 +1,28 @@
+namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Example
+{
+    using System;
+    using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core;
+    using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Storefront;
+    using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services;
+
+    /// <summary>The storefront's order service.</summary>
+    public class OrderService : OrderServiceBase
+    {
+        private readonly StorefrontSession session;
+
+        /// <summary>Initializes a new instance of the <see cref="OrderService"/> class.</summary>
+        /// <param name="session">The shopper's session.</param>
+        public OrderService(StorefrontSession session)
+        {
+            this.session = session;
+        }
+
+        protected override ISearchEngine SearchEngine => this.session.SearchEngine;
+        protected override IProductValidator ProductValidator => this.session.ProductValidator;
+        protected override ServiceUtilityBase ServiceUtility => this.session;
+        protected override IConfiguration Configuration => this.session.Configuration;
+        protected override void Execute(ServiceResponse response, Action action) => ServiceExecution.Execute(response, action);
+        protected override void ExecuteAfterRequestValidation(ServiceResponse response, Action action) => ServiceExecution.Execute(response, action);
+        protected override void ExecuteForAuthorizedUser(ServiceResponse response, Action<string> action) => ServiceExecution.ExecuteForAuthorizedUser(response, this.session, action);
+    }
+}

@@ -1,0 +1,25 @@
+// Part of the plain in-memory stand-in for the commerce runtime, not the real one.
+namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
+{
+    using System.Collections.Generic;
+
+    /// <summary>A customer's wish list.</summary>
+    public class CommerceList
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public string CustomerId { get; set; }
+        public bool IsFavorite { get; set; }
+        public IEnumerable<CommerceListLine> CommerceListLines { get; set; } = new List<CommerceListLine>();
+    }
+
+    /// <summary>A line of a wish list.</summary>
+    public class CommerceListLine
+    {
+        public string CommerceListId { get; set; }
+        public string LineId { get; set; }
+        public string CustomerId { get; set; }
+        public long ProductId { get; set; }
+        public decimal Quantity { get; set; }
+    }
+}
