@@ -15,17 +15,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 
     public class CustomerTests
     {
-        // Signs a new user in as the seeded customer C-1001 (Jane Doe) by mapping the user to it.
-        internal static Shop SignInAsJane()
-        {
-            var shop = new Shop();
-            string userId = "f|%|" + Guid.NewGuid().ToString("N");
-            shop.Session.AuthorizationManager.CreateUserCustomerMap(new UserCustomerMap { UserId = userId, CustomerId = "C-1001", Status = UserCustomerMapStatus.Active });
-            shop.Session.SignIn(userId, "Jane Doe", "jane.doe@example.com");
-            return shop;
-        }
-
-        internal static CustomerController Controller(Shop shop)
+        private static CustomerController Controller(Shop shop)
         {
             var controller = new CustomerController();
             controller.SetConfiguration(shop.Session.Configuration);
@@ -33,7 +23,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             return controller;
         }
 
-        internal static string SendActivation(Shop shop, string email)
+        private static string SendActivation(Shop shop, string email)
         {
             string token = email + Guid.NewGuid().ToString("N");
             Controller(shop).SendAccountActivationEmailToCustomer(email, "Activate", "Customer", "https://shop.example.com/activate", token, "Contoso");
@@ -62,10 +52,12 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 
             // AssociateCustomer maps another user to a customer of its own, named by the e-mail when no given name comes.
             string email = Guid.NewGuid().ToString("N") + "@example.com";
-            Assert.Empty(shop.Customer.AssociateCustomer(email, null, "Smith", "f|%|" + email).Errors);
+            var associate = shop.Customer.AssociateCustomer(email, null, "Smith", "f|%|" + email);
+            Assert.Empty(associate.Errors);
             var second = new StorefrontSession(shop.Session.AuthorizationManager);
             second.SignIn("f|%|" + email, "Smith", email);
             Customer associated = new CustomerService(second).GetCustomer().Customer;
+            Assert.Equal(associate.Value, associated.AccountNumber);
             Assert.NotEqual(account, associated.AccountNumber);
             Assert.Equal((email, "Smith", email), (associated.FirstName, associated.LastName, associated.Email));
         }
@@ -73,7 +65,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         [Fact]
         public void UpdateCustomer_ChangesAreKept()
         {
-            Customer jane = SignInAsJane().Customer.GetCustomer().Customer;
+            Customer jane = Shop.SignInAsJane().Customer.GetCustomer().Customer;
             Assert.Equal(("C-1001", "Jane", "Doe", "jane.doe@example.com", "206-555-0101"), (jane.AccountNumber, jane.FirstName, jane.LastName, jane.Email, jane.Phone));
 
             var shop = new Shop();
@@ -89,7 +81,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         [Fact]
         public void UpdateAddresses_NewListIsKept()
         {
-            Assert.Equal("1 Main St", SignInAsJane().Customer.GetAddresses().Addresses.Single().Street);
+            Assert.Equal("1 Main St", Shop.SignInAsJane().Customer.GetAddresses().Addresses.Single().Street);
 
             var shop = new Shop();
             shop.SignInNewCustomer();

@@ -177,7 +177,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 response,
                 () =>
                 {                    
-                    this.Controller.AssociateCustomer(email, givenName, surname, userId);
+                    response.Value = this.Controller.AssociateCustomer(email, givenName, surname, userId);
                 });
 
             return response;
