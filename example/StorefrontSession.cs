@@ -34,16 +34,16 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Example
         }
 
         /// <summary>Gets the user-customer maps.</summary>
-        public IAuthorizationManager AuthorizationManager { get; private set; }
+        public IAuthorizationManager AuthorizationManager { get; }
 
         /// <summary>Gets the configuration.</summary>
-        public IConfiguration Configuration { get; private set; }
+        public IConfiguration Configuration { get; }
 
         /// <summary>Gets the search engine.</summary>
-        public ISearchEngine SearchEngine { get; private set; }
+        public ISearchEngine SearchEngine { get; }
 
         /// <summary>Gets the product validator.</summary>
-        public IProductValidator ProductValidator { get; private set; }
+        public IProductValidator ProductValidator { get; }
 
         /// <summary>Signs a user in; the user's customer is read through the authorization manager.</summary>
         /// <param name="userId">The user id, the key of the user-customer map.</param>

@@ -62,7 +62,6 @@ namespace Microsoft.Dynamics.Commerce.Runtime
         public string InventoryDimensionId { get; set; }
         public string Color { get; set; }
         public string Size { get; set; }
-        public string Style { get; set; }
         public string Configuration { get; set; }
         public decimal? Price { get; set; }
         public Dictionary<long, long> Components { get; set; }
@@ -79,6 +78,8 @@ namespace Microsoft.Dynamics.Commerce.Runtime
     internal class StoreData : OrgUnitLocation
     {
         public Dictionary<long, decimal> Inventory { get; set; } = new Dictionary<long, decimal>();
+
+        /// <summary>A copy of the store with its distance set.</summary>
         public OrgUnitLocation At(decimal distance)
         {
             var copy = (OrgUnitLocation)this.MemberwiseClone();
@@ -100,7 +101,6 @@ namespace Microsoft.Dynamics.Commerce.Runtime
     internal class AffiliationData
     {
         public long AffiliationId { get; set; }
-        public string Name { get; set; }
         public decimal DiscountPercentage { get; set; }
     }
 
@@ -143,7 +143,6 @@ namespace Microsoft.Dynamics.Commerce.Runtime
         public DateTimeOffset OrderPlacedDate { get; set; }
         public SalesStatus Status { get; set; }
         public string DeliveryMode { get; set; }
-        public string LoyaltyCardId { get; set; }
         public List<string> DiscountCodes { get; set; } = new List<string>();
         public Address ShippingAddress { get; set; }
         public List<CartLineData> Lines { get; set; }

@@ -27,7 +27,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime
             this.Customers = data.Customers.ToDictionary(c => c.AccountNumber, StringComparer.OrdinalIgnoreCase);
             foreach (OrderData o in data.Orders)
             {
-                var cart = new Cart { Id = o.Id, CustomerId = o.CustomerId, DeliveryMode = o.DeliveryMode, ShippingAddress = o.ShippingAddress, DiscountCodes = o.DiscountCodes, LoyaltyCardId = o.LoyaltyCardId };
+                var cart = new Cart { Id = o.Id, CustomerId = o.CustomerId, DeliveryMode = o.DeliveryMode, ShippingAddress = o.ShippingAddress, DiscountCodes = o.DiscountCodes };
                 cart.CartLines = new Collection<CartLine>(o.Lines.Select(l => new CartLine { LineData = l }).ToList());
                 this.Calculate(cart);
                 SalesOrder order = this.ToOrder(cart);
@@ -193,6 +193,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime
             };
         }
 
+        /// <summary>Builds a product, its variants and kit definition from the data file and indexes it by its ids.</summary>
         private void AddProduct(ProductData d)
         {
             foreach (Dictionary<string, string> values in d.Properties.Values)
@@ -208,7 +209,6 @@ namespace Microsoft.Dynamics.Commerce.Runtime
                 InventoryDimensionId = v.InventoryDimensionId,
                 Color = v.Color,
                 Size = v.Size,
-                Style = v.Style,
                 Configuration = v.Configuration,
                 Price = v.Price,
             }).ToList();
@@ -238,7 +238,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime
                     KitLineDefinitions = d.KitLines.Select(l => new KitLineDefinition
                     {
                         KitLineIdentifier = l.KitLineIdentifier,
-                        IndexedComponentProperties = l.Components.ToDictionary(c => c.ProductId, c => { c.KitLineIdentifier = l.KitLineIdentifier; return c; }),
+                        IndexedComponentProperties = l.Components.ToDictionary(c => c.ProductId),
                     }).ToList(),
                     IndexedKitVariantToComponentMap = d.Variants.Where(v => v.Components != null).ToDictionary(
                         v => v.Id,

@@ -15,7 +15,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime
         }
 
         /// <summary>The error id.</summary>
-        public string ErrorResourceId { get; private set; }
+        public string ErrorResourceId { get; }
     }
 
     /// <summary>Input refused by the runtime.</summary>

@@ -20,6 +20,7 @@ namespace Microsoft.Dynamics.Retail.Diagnostics
             Trace.TraceWarning(Format(exception, message, args));
         }
 
+        /// <summary>Formats a message and appends the exception.</summary>
         private static string Format(Exception exception, string message, object[] args)
         {
             string text = args == null || args.Length == 0 ? message : string.Format(CultureInfo.InvariantCulture, message, args);

@@ -10,7 +10,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime
     public class PagedResult<T>
     {
         /// <summary>Initializes a new instance of the <see cref="PagedResult{T}"/> class.</summary>
-        public PagedResult(IEnumerable<T> rows, QueryResultSettings settings)
+        internal PagedResult(IEnumerable<T> rows, QueryResultSettings settings)
         {
             this.Results = (settings != null && settings.Top > 0 ? rows.Take(settings.Top) : rows).ToList().AsReadOnly();
         }

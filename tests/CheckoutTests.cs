@@ -1,27 +1,19 @@
 namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 {
-    using System;
     using System.Linq;
     using Microsoft.Dynamics.Commerce.Runtime;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services;
     using Xunit;
+    using static Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests.Shop;
     using DataCartType = Microsoft.Dynamics.Commerce.Runtime.DataModel.CartType;
 
     public class CheckoutTests
     {
-        private const ShoppingCartDataLevel All = ShoppingCartDataLevel.All;
-
-        private static Address UsAddress => new Address { Name = "Test Shopper", Street = "1 Main Street", City = "Seattle", State = "WA", ZipCode = "98101", Country = "US" };
-
-        private static Payment Card => new Payment { CardNumber = "4111111111111111", CardType = "Visa", CCID = "123", ExpirationMonth = 12, ExpirationYear = DateTime.UtcNow.Year + 2, NameOnCard = "Test Shopper", PaymentAddress = UsAddress };
-
-        private static SelectedDeliveryOption ShipTo(string mode) => new SelectedDeliveryOption { DeliveryModeId = mode, DeliveryPreferenceId = "ShipToAddress", CustomAddress = UsAddress };
-
         /// <summary>A checkout cart of 2 x 1001 and 1 x 2002 (46.00).</summary>
         private static ShoppingCart StartCheckout(Shop shop)
         {
-            ShoppingCartTests.AddMugsAndShirt(shop);
+            shop.AddMugsAndShirt();
             var response = shop.Cart.CommenceCheckout(All);
             Assert.Empty(response.Errors);
             return response.ShoppingCart;
@@ -33,7 +25,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         public void CommenceCheckout_CopiesTheShoppingCart_StoresItsId_AndDeletesThePreviousOne()
         {
             var shop = new Shop();
-            ShoppingCart cart = ShoppingCartTests.AddMugsAndShirt(shop).ShoppingCart;
+            ShoppingCart cart = shop.AddMugsAndShirt().ShoppingCart;
             var code = shop.Cart.AddOrRemovePromotionCode(false, "SAVE10", true, All);
             var card = shop.Loyalty.UpdateLoyaltyCardId(false, "LC-0001", All);
 
@@ -80,34 +72,19 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         }
 
         [Fact]
-        public void SetOrderDeliveryOption_ShipToAddress_SetsModeAddressAndCharge()
-        {
-            var shop = new Shop();
-            StartCheckout(shop);
-
-            var response = shop.Checkout.SetOrderDeliveryOption(ShipTo("STD"), All);
-
-            Assert.Empty(response.Errors);
-            Assert.Equal("STD", response.ShoppingCart.DeliveryModeId);
-            Assert.Equal("1 Main Street", response.ShoppingCart.ShippingAddress.Street);
-            Assert.Equal("$5.00", response.ShoppingCart.ChargeAmountWithCurrency);
-            Assert.Equal(51.00m, response.ShoppingCart.TotalAmount);
-        }
-
-        [Fact]
-        public void SetOrderDeliveryOption_PickupSetsTheStore_ElectronicSetsTheEmail()
+        public void SetOrderDeliveryOption_ShipPickupOrEmail_SetsModeAddressOrStore_AndRecomputesTheCharge()
         {
             var shop = new Shop();
             StartCheckout(shop);
             var store = new StoreAddress { StoreId = "S0001", Name = "Seattle Downtown", Street = "1500 4th Ave", City = "Seattle", State = "WA", ZipCode = "98101", Country = "US" };
 
+            var ship = shop.Checkout.SetOrderDeliveryOption(ShipTo("STD"), All);
             var pickup = shop.Checkout.SetOrderDeliveryOption(new SelectedDeliveryOption { DeliveryModeId = "PICKUP", DeliveryPreferenceId = "PickupFromStore", StoreAddress = store }, All);
             var email = shop.Checkout.SetOrderDeliveryOption(new SelectedDeliveryOption { DeliveryModeId = "EMAIL", DeliveryPreferenceId = "ElectronicDelivery", ElectronicDeliveryEmail = "gift@example.com" }, All);
 
-            Assert.Empty(pickup.Errors.Concat(email.Errors));
-            Assert.Equal("PICKUP", pickup.ShoppingCart.DeliveryModeId);
-            Assert.Equal("1500 4th Ave", pickup.ShoppingCart.ShippingAddress.Street);
-            Assert.Equal(46.00m, pickup.ShoppingCart.TotalAmount);
+            Assert.Empty(ship.Errors.Concat(pickup.Errors).Concat(email.Errors));
+            Assert.Equal(("STD", "1 Main Street", "$5.00", 51.00m), (ship.ShoppingCart.DeliveryModeId, ship.ShoppingCart.ShippingAddress.Street, ship.ShoppingCart.ChargeAmountWithCurrency, ship.ShoppingCart.TotalAmount));
+            Assert.Equal(("PICKUP", "1500 4th Ave", 46.00m), (pickup.ShoppingCart.DeliveryModeId, pickup.ShoppingCart.ShippingAddress.Street, pickup.ShoppingCart.TotalAmount));
             Assert.Equal("EMAIL", email.ShoppingCart.DeliveryModeId);
             Assert.All(email.ShoppingCart.Items, i => Assert.Equal("gift@example.com", i.ElectronicDeliveryEmail));
         }

@@ -4,6 +4,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
     using Microsoft.Dynamics.Commerce.Runtime;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     using Xunit;
+    using static Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests.Shop;
 
     public class LoyaltyTests
     {
@@ -12,17 +13,17 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         {
             var shop = new Shop();
             string account = shop.SignInNewCustomer();
-            Assert.Empty(shop.Cart.AddItems(false, new[] { new Listing { ListingId = 1001, Quantity = 1 } }, ShoppingCartDataLevel.All).Errors);
+            Assert.Empty(shop.Cart.AddItems(false, One(1001), All).Errors);
 
-            ShoppingCart cart = shop.Loyalty.GenerateLoyaltyCardId(false, ShoppingCartDataLevel.All).ShoppingCart;
+            ShoppingCart cart = shop.Loyalty.GenerateLoyaltyCardId(false, All).ShoppingCart;
             Assert.Matches(@"^LC-\d{4}$", cart.LoyaltyCardId);
             Assert.NotEqual("LC-0001", cart.LoyaltyCardId);
             LoyaltyCard card = shop.Loyalty.GetLoyaltyCards().LoyaltyCards.Single();
             Assert.Equal((cart.LoyaltyCardId, account), (card.CardNumber, card.CustomerAccount));
             Assert.Equal("Silver", shop.Loyalty.GetLoyaltyCardStatus(card.CardNumber).LoyaltyCard.LoyaltyGroups.Single().LoyaltyCardTiers.Single().TierId);
-            Assert.Equal(cart.LoyaltyCardId, shop.Cart.GetShoppingCart(false, ShoppingCartDataLevel.All).ShoppingCart.LoyaltyCardId);
+            Assert.Equal(cart.LoyaltyCardId, shop.Cart.GetShoppingCart(false, All).ShoppingCart.LoyaltyCardId);
 
-            cart = shop.Loyalty.UpdateLoyaltyCardId(false, "LC-0001", ShoppingCartDataLevel.All).ShoppingCart;
+            cart = shop.Loyalty.UpdateLoyaltyCardId(false, "LC-0001", All).ShoppingCart;
             Assert.Equal("LC-0001", cart.LoyaltyCardId);
             Assert.Equal("$12.00", cart.TotalAmountWithCurrency);
         }
@@ -31,16 +32,16 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         public void UpdateLoyaltyCardId_UnknownCard_IsRefusedAndCartKeepsNone()
         {
             var shop = new Shop();
-            shop.Cart.AddItems(false, new[] { new Listing { ListingId = 1001, Quantity = 1 } }, ShoppingCartDataLevel.All);
-            var response = shop.Loyalty.UpdateLoyaltyCardId(false, "LC-9999", ShoppingCartDataLevel.All);
+            shop.Cart.AddItems(false, One(1001), All);
+            var response = shop.Loyalty.UpdateLoyaltyCardId(false, "LC-9999", All);
             Assert.Equal(DataValidationErrors.ObjectNotFound, response.Errors.Single().ErrorCode);
-            Assert.True(string.IsNullOrEmpty(shop.Cart.GetShoppingCart(false, ShoppingCartDataLevel.All).ShoppingCart.LoyaltyCardId));
+            Assert.True(string.IsNullOrEmpty(shop.Cart.GetShoppingCart(false, All).ShoppingCart.LoyaltyCardId));
         }
 
         [Fact]
         public void LoyaltyStatus_CardsWithGroupsTiersAndPointBalances_Transactions()
         {
-            Shop shop = CustomerTests.SignInAsJane();
+            Shop shop = Shop.SignInAsJane();
             Assert.Contains("LC-0001", shop.Loyalty.GetLoyaltyCards().LoyaltyCards.Select(c => c.CardNumber));
 
             LoyaltyCard card = shop.Loyalty.GetLoyaltyCardStatus("LC-0001").LoyaltyCard;

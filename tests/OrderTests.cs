@@ -1,16 +1,16 @@
 namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 {
-    using System;
     using System.Linq;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     using Xunit;
+    using static Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests.Shop;
 
     public class OrderTests
     {
         [Fact]
         public void OrderHistory_OfSignedInCustomer_BySalesIdConfirmationIdAndTransactionId()
         {
-            Shop jane = CustomerTests.SignInAsJane();
+            Shop jane = Shop.SignInAsJane();
             var orders = jane.Order.GetSalesOrdersByCustomer(true).SalesOrders.Where(o => o.SalesId != null).ToList();
             Assert.Equal(new[] { "SO-0002|WEB-0002|T-0002|Created|$66.30|2", "SO-0001|WEB-0001|T-0001|Invoiced|$53.50|2" }, orders.Select(o => string.Join("|", o.SalesId, o.ConfirmationId, o.Id, o.Status, o.TotalAmountWithCurrency, o.Items.Count)));
             Assert.All(jane.Order.GetSalesOrdersByCustomer(false).SalesOrders, o => Assert.Empty(o.Items));
@@ -24,14 +24,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             // A pending order, found by its transaction id (the checkout cart's id).
             var shop = new Shop();
             shop.SignInNewCustomer();
-            shop.Cart.AddItems(false, new[] { new Listing { ListingId = 1001, Quantity = 2 } }, ShoppingCartDataLevel.All);
-            shop.Cart.CommenceCheckout(ShoppingCartDataLevel.All);
+            shop.Cart.AddItems(false, new[] { new Listing { ListingId = 1001, Quantity = 2 } }, All);
+            shop.Cart.CommenceCheckout(All);
             string transactionId = shop.Session.GetCheckoutCartId();
-            var address = new Address { Name = "Test Shopper", Street = "2 Pine St", City = "Seattle", State = "WA", ZipCode = "98101", Country = "US" };
-            var delivery = new SelectedDeliveryOption { DeliveryModeId = "STD", DeliveryPreferenceId = DeliveryPreferenceType.ShipToAddress.ToString(), CustomAddress = address };
-            ShoppingCart cart = shop.Checkout.SetOrderDeliveryOption(delivery, ShoppingCartDataLevel.All).ShoppingCart;
-            var card = new Payment { CardNumber = "4111111111111111", CardType = "Visa", CCID = "123", ExpirationMonth = 12, ExpirationYear = DateTime.UtcNow.Year + 2, NameOnCard = "Test Shopper", PaymentAddress = address };
-            var placed = shop.Checkout.CreateOrder(new[] { new TenderDataLine { Amount = cart.TotalAmount, PaymentCard = card } }, "test@example.com");
+            ShoppingCart cart = shop.Checkout.SetOrderDeliveryOption(ShipTo("STD"), All).ShoppingCart;
+            var placed = shop.Checkout.CreateOrder(new[] { new TenderDataLine { Amount = cart.TotalAmount, PaymentCard = Card } }, "test@example.com");
             Assert.Empty(placed.Errors);
 
             SalesOrder pending = shop.Order.GetPendingSalesOrder(transactionId, true).SalesOrder;

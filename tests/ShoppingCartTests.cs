@@ -10,23 +10,12 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Example;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services;
     using Xunit;
+    using static Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests.Shop;
     using Cart = Microsoft.Dynamics.Commerce.Runtime.DataModel.Cart;
 
     public class ShoppingCartTests
     {
-        private const ShoppingCartDataLevel All = ShoppingCartDataLevel.All;
-
-        /// <summary>Adds 2 x 1001 (12.00) and 1 x 2002 (22.00): 46.00.</summary>
-        internal static ShoppingCartResponse AddMugsAndShirt(Shop shop)
-        {
-            var response = shop.Cart.AddItems(false, new[] { new Listing { ListingId = 1001, Quantity = 2 }, new Listing { ListingId = 2002, Quantity = 1 } }, All);
-            Assert.Empty(response.Errors);
-            return response;
-        }
-
-        internal static Listing[] One(long listingId) => new[] { new Listing { ListingId = listingId, Quantity = 1 } };
-
-        internal static IEnumerable<string> Lines(ShoppingCart cart) =>
+        private static IEnumerable<string> Lines(ShoppingCart cart) =>
             cart.Items.OrderBy(i => i.ProductId).Select(i => i.ProductId + " x" + i.Quantity + " " + i.PriceWithCurrency + " = " + i.NetAmountWithCurrency);
 
         [Fact]
@@ -34,7 +23,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         {
             var shop = new Shop();
 
-            ShoppingCart cart = AddMugsAndShirt(shop).ShoppingCart;
+            ShoppingCart cart = shop.AddMugsAndShirt().ShoppingCart;
             Assert.Equal(cart.CartId, shop.Session.GetShoppingCartIdFromPersistenceStorage(SessionType.Anonymous));
             Assert.Equal(new[] { "1001 x2 $12.00 = $24.00", "2002 x1 $22.00 = $22.00" }, Lines(cart));
             Assert.Equal(46.00m, cart.TotalAmount);
@@ -102,7 +91,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         {
             var shop = new Shop();
             shop.SignInNewCustomer();
-            string cartId = AddMugsAndShirt(shop).ShoppingCart.CartId;
+            string cartId = shop.AddMugsAndShirt().ShoppingCart.CartId;
             AgeStoredCart(cartId, TimeSpan.FromDays(daysOld) + TimeSpan.FromHours(1));
 
             var read = shop.Cart.GetShoppingCart(false, All);
@@ -118,7 +107,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         public void PromotionCode_IsAppliedAndListed_AndRemovingItUndoesIt()
         {
             var shop = new Shop();
-            AddMugsAndShirt(shop);
+            shop.AddMugsAndShirt();
 
             var added = shop.Cart.AddOrRemovePromotionCode(false, "SAVE10", true, All);
             var promotions = shop.Cart.GetPromotions(false, All);
@@ -140,7 +129,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         public void UnknownPromotionCode_IsRefused_AndTheCartKeepsItsTotal()
         {
             var shop = new Shop();
-            AddMugsAndShirt(shop);
+            shop.AddMugsAndShirt();
 
             var response = shop.Cart.AddOrRemovePromotionCode(false, "NOSUCHCODE", true, All);
 
@@ -178,7 +167,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         public void AffiliationTiersSetOnTheCart_AreReadBack()
         {
             var shop = new Shop();
-            AddMugsAndShirt(shop);
+            shop.AddMugsAndShirt();
 
             shop.Cart.SetCartAffiliationLoyaltyTiers(new long[] { 502, 501 });
             var response = shop.Cart.GetCartAffiliationLoyaltyTiers();
@@ -191,7 +180,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         public void NonPositiveQuantity_IsRefusedOnAddAndUpdate()
         {
             var shop = new Shop();
-            ShoppingCart cart = AddMugsAndShirt(shop).ShoppingCart;
+            ShoppingCart cart = shop.AddMugsAndShirt().ShoppingCart;
 
             var added = shop.Cart.AddItems(false, new[] { new Listing { ListingId = 1003, Quantity = 0 } }, All);
             var updated = shop.Cart.UpdateItems(false, new[] { new TransactionItem { LineId = cart.Items[0].LineId, Quantity = -1 } }, All);
@@ -205,7 +194,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         public void UnknownLineId_IsRefusedOnUpdateAndRemove()
         {
             var shop = new Shop();
-            ShoppingCart cart = AddMugsAndShirt(shop).ShoppingCart;
+            ShoppingCart cart = shop.AddMugsAndShirt().ShoppingCart;
 
             var updated = shop.Cart.UpdateItems(false, new[] { new TransactionItem { LineId = "no-such-line", Quantity = 1 } }, All);
             var removed = shop.Cart.RemoveItems(false, new[] { cart.Items[0].LineId, "no-such-line" }, All);

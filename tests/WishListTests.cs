@@ -4,6 +4,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
     using Microsoft.Dynamics.Commerce.Runtime;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     using Xunit;
+    using static Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests.Shop;
 
     public class WishListTests
     {
@@ -48,7 +49,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             var owner = new Shop();
             owner.SignInNewCustomer();
             WishList list = owner.WishList.CreateWishList("Mine").WishList;
-            owner.WishList.AddItemsToWishList(list.Id, new[] { new Listing { ListingId = 1003, Quantity = 1 } });
+            owner.WishList.AddItemsToWishList(list.Id, One(1003));
 
             var stranger = new Shop();
             stranger.SignInNewCustomer();

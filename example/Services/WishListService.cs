@@ -17,12 +17,25 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Example
             this.session = session;
         }
 
+        /// <inheritdoc/>
         protected override ISearchEngine SearchEngine => this.session.SearchEngine;
+
+        /// <inheritdoc/>
         protected override IProductValidator ProductValidator => this.session.ProductValidator;
+
+        /// <inheritdoc/>
         protected override ServiceUtilityBase ServiceUtility => this.session;
+
+        /// <inheritdoc/>
         protected override IConfiguration Configuration => this.session.Configuration;
+
+        /// <inheritdoc/>
         protected override void Execute(ServiceResponse response, Action action) => ServiceExecution.Execute(response, action);
+
+        /// <inheritdoc/>
         protected override void ExecuteAfterRequestValidation(ServiceResponse response, Action action) => ServiceExecution.Execute(response, action);
+
+        /// <inheritdoc/>
         protected override void ExecuteForAuthorizedUser(ServiceResponse response, Action<string> action) => ServiceExecution.ExecuteForAuthorizedUser(response, this.session, action);
     }
 }

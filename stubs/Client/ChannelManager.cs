@@ -63,41 +63,43 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         /// <summary>The stores within a radius of a point, nearest first.</summary>
         public ReadOnlyCollection<OrgUnitLocation> GetNearbyStores(decimal latitude, decimal longitude, decimal radius)
         {
-            return this.Nearby(latitude, longitude, radius).Select(s => s.Item1.At(s.Item2)).ToList().AsReadOnly();
+            return this.Nearby(latitude, longitude, radius).Select(s => s.Store.At(s.Distance)).ToList().AsReadOnly();
         }
 
         /// <summary>The stores within a radius of a point with the quantity on hand of each item there.</summary>
         public ReadOnlyCollection<OrgUnitAvailability> GetNearbyStoresWithAvailability(decimal latitude, decimal longitude, decimal radius, IEnumerable<ItemUnit> items)
         {
             var result = new List<OrgUnitAvailability>();
-            foreach (var store in this.Nearby(latitude, longitude, radius))
+            foreach (var (store, distance) in this.Nearby(latitude, longitude, radius))
             {
                 var availabilities = new List<ItemAvailability>();
                 foreach (ItemUnit item in items)
                 {
-                    foreach (var stock in store.Item1.Inventory)
+                    foreach (var stock in store.Inventory)
                     {
                         Product product = this.runtime.FindProduct(stock.Key, out ProductVariant variant);
                         if (product != null && product.ItemId == item.ItemId && (variant?.InventoryDimensionId ?? string.Empty) == (item.VariantInventoryDimensionId ?? string.Empty))
                         {
-                            availabilities.Add(new ItemAvailability { RecordId = stock.Key, ItemId = item.ItemId, VariantInventoryDimensionId = item.VariantInventoryDimensionId, InventoryLocationId = store.Item1.InventoryLocationId, AvailableQuantity = stock.Value });
+                            availabilities.Add(new ItemAvailability { RecordId = stock.Key, ItemId = item.ItemId, VariantInventoryDimensionId = item.VariantInventoryDimensionId, InventoryLocationId = store.InventoryLocationId, AvailableQuantity = stock.Value });
                         }
                     }
                 }
 
-                result.Add(new OrgUnitAvailability { OrgUnitLocation = store.Item1.At(store.Item2), ItemAvailabilities = availabilities });
+                result.Add(new OrgUnitAvailability { OrgUnitLocation = store.At(distance), ItemAvailabilities = availabilities });
             }
 
             return result.AsReadOnly();
         }
 
-        private IEnumerable<Tuple<StoreData, decimal>> Nearby(decimal latitude, decimal longitude, decimal radius)
+        /// <summary>The stores within a radius of a point with their distances (km, 2 decimals), nearest first.</summary>
+        private IEnumerable<(StoreData Store, decimal Distance)> Nearby(decimal latitude, decimal longitude, decimal radius)
         {
             return this.runtime.Data.Stores
-                .Select(s => Tuple.Create(s, Math.Round(Distance(latitude, longitude, s.Latitude, s.Longitude), 2)))
-                .Where(s => s.Item2 <= radius).OrderBy(s => s.Item2).ToList();
+                .Select(s => (Store: s, Distance: Math.Round(Distance(latitude, longitude, s.Latitude, s.Longitude), 2)))
+                .Where(s => s.Distance <= radius).OrderBy(s => s.Distance).ToList();
         }
 
+        /// <summary>The great-circle (haversine) distance in kilometres between two points.</summary>
         private static decimal Distance(decimal latitude1, decimal longitude1, decimal latitude2, decimal longitude2)
         {
             const double Radian = Math.PI / 180;

@@ -32,7 +32,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         /// <summary>Gets a customer's lists.</summary>
         public ReadOnlyCollection<CommerceList> GetCommerceListsByCustomer(string customerId)
         {
-            return this.runtime.Sync(() => this.runtime.Lists.Values.Where(l => string.Equals(l.CustomerId, customerId, StringComparison.OrdinalIgnoreCase)).Select(Copy).ToList().AsReadOnly());
+            return this.runtime.Sync(() => this.runtime.Lists.Values.Where(l => string.Equals(l.CustomerId, customerId, StringComparison.OrdinalIgnoreCase)).Select(l => l.Copy()).ToList().AsReadOnly());
         }
 
         /// <summary>Creates a list with a new id; its lines get new line ids.</summary>
@@ -43,7 +43,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                 var list = new CommerceList { Id = this.runtime.NewId(), Name = commerceList.Name, CustomerId = commerceList.CustomerId, IsFavorite = commerceList.IsFavorite };
                 this.runtime.Lists.Add(list.Id, list);
                 this.Add(list, commerceList.CommerceListLines);
-                return Copy(list);
+                return list.Copy();
             }
         }
 
@@ -89,18 +89,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             this.Change(commerceListId, customerId, list => this.runtime.Lists.Remove(list.Id));
         }
 
-        private static CommerceList Copy(CommerceList list)
-        {
-            return new CommerceList
-            {
-                Id = list.Id,
-                Name = list.Name,
-                CustomerId = list.CustomerId,
-                IsFavorite = list.IsFavorite,
-                CommerceListLines = list.CommerceListLines.Select(l => new CommerceListLine { CommerceListId = l.CommerceListId, LineId = l.LineId, CustomerId = l.CustomerId, ProductId = l.ProductId, Quantity = l.Quantity }).ToList(),
-            };
-        }
-
+        /// <summary>Changes the list of an id if it is the customer's, and returns a copy; otherwise throws.</summary>
         private CommerceList Change(string commerceListId, string customerId, Action<CommerceList> change)
         {
             lock (this.runtime.SyncRoot)
@@ -112,10 +101,11 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                 }
 
                 change(list);
-                return Copy(list);
+                return list.Copy();
             }
         }
 
+        /// <summary>Adds lines to a list; a product already on it adds to its quantity.</summary>
         private void Add(CommerceList list, IEnumerable<CommerceListLine> lines)
         {
             var stored = list.CommerceListLines.ToList();

@@ -130,11 +130,13 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             return this.runtime.Sync(() => this.runtime.Outbox.ToList().AsReadOnly());
         }
 
+        /// <summary>Finds a customer or throws.</summary>
         private Customer Get(string accountNumber)
         {
             return (accountNumber == null ? null : this.runtime.Customers.GetValueOrDefault(accountNumber)) ?? throw CommerceRuntime.NotFound("Customer", accountNumber);
         }
 
+        /// <summary>Records a copy of a mail in the outbox.</summary>
         private void Send(string emailAddress, string templateId, IEnumerable<NameValuePair> content, bool isActivation)
         {
             var copy = content.Select(p => new NameValuePair { Name = p.Name, Value = p.Value }).ToList();

@@ -66,16 +66,19 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             return this.runtime.Sync(() => new PagedResult<LoyaltyCardTransaction>(this.Transactions(this.Card(loyaltyCardNumber), rewardPointId).OrderByDescending(t => t.EntryDateTime).ToList(), settings));
         }
 
+        /// <summary>Finds a card or throws.</summary>
         private LoyaltyCardData Card(string cardNumber)
         {
             return this.runtime.Data.Loyalty.Cards.FirstOrDefault(c => string.Equals(c.CardNumber, cardNumber, StringComparison.OrdinalIgnoreCase)) ?? throw CommerceRuntime.NotFound("Loyalty card", cardNumber);
         }
 
+        /// <summary>A card's transactions of a reward point.</summary>
         private IEnumerable<LoyaltyCardTransaction> Transactions(LoyaltyCardData card, string rewardPointId)
         {
             return card.Transactions.Where(t => string.Equals(t.Key, rewardPointId, StringComparison.OrdinalIgnoreCase)).SelectMany(t => t.Value);
         }
 
+        /// <summary>Makes a card with the programme's groups, the card's tiers and its balances per reward point.</summary>
         private LoyaltyCard Status(LoyaltyCardData card)
         {
             var result = new LoyaltyCard { CardNumber = card.CardNumber, CardTenderType = card.CardTenderType, CustomerAccount = card.CustomerAccount, PartyRecordId = card.PartyRecordId, RecordId = card.RecordId };
@@ -87,8 +90,8 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                     Name = group.Name,
                     RecordId = group.RecordId,
                     LoyaltyTiers = group.LoyaltyTiers.ToList(),
-                    LoyaltyCardTiers = card.Tiers.Select(t => Tuple.Create(t, group.LoyaltyTiers.FirstOrDefault(g => g.TierId == t.TierId))).Where(t => t.Item2 != null)
-                        .Select(t => new LoyaltyCardTier { RecordId = (card.RecordId * 100) + card.Tiers.IndexOf(t.Item1) + 1, LoyaltyTierRecordId = t.Item2.RecordId, TierId = t.Item1.TierId, ValidFrom = t.Item1.ValidFrom, ValidTo = t.Item1.ValidTo }).ToList(),
+                    LoyaltyCardTiers = card.Tiers.Select((t, i) => (Tier: t, Index: i)).Join(group.LoyaltyTiers, c => c.Tier.TierId, g => g.TierId, (c, g) =>
+                        new LoyaltyCardTier { RecordId = (card.RecordId * 100) + c.Index + 1, LoyaltyTierRecordId = g.RecordId, TierId = g.TierId, ValidFrom = c.Tier.ValidFrom, ValidTo = c.Tier.ValidTo }).ToList(),
                 });
             }
 

@@ -52,7 +52,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                 {
                     foreach (CartLine line in cart.CartLines.Where(l => !l.IsGiftCardLine))
                     {
-                        line.PromotionLines = this.runtime.Discounts(null, this.runtime.GetProduct(line.ProductId, out ProductVariant variant)).Select(d => d.OfferName + " (" + d.Code + ")").ToList();
+                        line.PromotionLines = this.runtime.Discounts(null, this.runtime.GetProduct(line.ProductId, out _)).Select(d => d.OfferName + " (" + d.Code + ")").ToList();
                     }
 
                     cart.PromotionLines = cart.CartLines.SelectMany(l => l.PromotionLines).Distinct().ToList();
@@ -96,7 +96,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                 stored.OrderNumber = cart.OrderNumber ?? stored.OrderNumber;
                 stored.DeliveryMode = cart.DeliveryMode ?? stored.DeliveryMode;
                 stored.ShippingAddress = cart.ShippingAddress?.Copy() ?? stored.ShippingAddress;
-                stored.AffiliationLines = cart.AffiliationLines?.Select(a => new AffiliationLoyaltyTier { AffiliationId = a.AffiliationId, AffiliationType = a.AffiliationType }).ToList() ?? stored.AffiliationLines;
+                stored.AffiliationLines = cart.AffiliationLines?.Select(a => a.Copy()).ToList() ?? stored.AffiliationLines;
                 stored.DiscountCodes = codes ?? stored.DiscountCodes;
                 return this.Save(stored);
             }
@@ -181,13 +181,13 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         /// <summary>The delivery modes that ship to the country of the cart's shipping address.</summary>
         public IEnumerable<DeliveryOption> GetOrderDeliveryOptions(string cartId, string customerId)
         {
-            return this.runtime.Sync(() => this.Options(this.Get(cartId, customerId).ShippingAddress, false));
+            return this.runtime.Sync(() => this.Options(this.Get(cartId, customerId).ShippingAddress));
         }
 
         /// <summary>Gets all delivery modes of the channel.</summary>
         public IEnumerable<DeliveryOption> GetAllDeliveryOptions()
         {
-            return this.Options(null, true);
+            return this.runtime.Data.DeliveryModes.ToList<DeliveryOption>();
         }
 
         /// <summary>Gets, per line, the delivery modes that ship to the address's country.</summary>
@@ -196,7 +196,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             lock (this.runtime.SyncRoot)
             {
                 Cart cart = this.Get(cartId, customerId);
-                return lineIds.Select(id => new SalesLineDeliveryOption { SalesLineId = this.Line(cart, id).LineId, DeliveryOptions = this.Options(shippingAddress, false) }).ToList();
+                return lineIds.Select(id => new SalesLineDeliveryOption { SalesLineId = this.Line(cart, id).LineId, DeliveryOptions = this.Options(shippingAddress) }).ToList();
             }
         }
 
@@ -258,11 +258,11 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                 {
                     ids.Add(line.ProductId);
                     KitVariantContent kit = null;
-                    this.runtime.GetProduct(line.ProductId, out ProductVariant variant).CompositionInformation.KitDefinition?.IndexedKitVariantToComponentMap.TryGetValue(line.ProductId, out kit);
+                    this.runtime.GetProduct(line.ProductId, out _).CompositionInformation.KitDefinition?.IndexedKitVariantToComponentMap.TryGetValue(line.ProductId, out kit);
                     ids.AddRange(kit?.KitComponentKeyList.Select(k => k.DistinctProductId) ?? new long[0]);
                 }
 
-                return ids.Select(id => this.runtime.GetProduct(id, out ProductVariant variant)).Distinct().ToList().AsReadOnly();
+                return ids.Select(id => this.runtime.GetProduct(id, out _)).Distinct().ToList().AsReadOnly();
             }
         }
 
@@ -280,6 +280,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             }
         }
 
+        /// <summary>Finds a cart; with checkCustomer, only one with no customer or the given one.</summary>
         private Cart Find(string cartId, string customerId, bool checkCustomer)
         {
             Cart cart;
@@ -291,16 +292,19 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             return checkCustomer && !string.IsNullOrEmpty(cart.CustomerId) && !string.Equals(cart.CustomerId, customerId, StringComparison.OrdinalIgnoreCase) ? null : cart;
         }
 
+        /// <summary>Finds a cart or throws CartNotFound.</summary>
         private Cart Get(string cartId, string customerId, bool checkCustomer = true)
         {
             return this.Find(cartId, customerId, checkCustomer) ?? throw new DataValidationException(DataValidationErrors.CartNotFound, "Cart {0} was not found.", cartId);
         }
 
+        /// <summary>Finds a cart line or throws.</summary>
         private CartLine Line(Cart cart, string lineId)
         {
             return cart.CartLines.FirstOrDefault(l => l.LineId == lineId) ?? throw CommerceRuntime.NotFound("Cart line", lineId);
         }
 
+        /// <summary>Recalculates a stored cart, stamps it and returns a copy.</summary>
         private Cart Save(Cart cart)
         {
             this.runtime.Calculate(cart);
@@ -324,6 +328,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             });
         }
 
+        /// <summary>Refuses an unknown delivery mode.</summary>
         private void CheckMode(string deliveryMode)
         {
             if (!string.IsNullOrEmpty(deliveryMode))
@@ -332,26 +337,29 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             }
         }
 
+        /// <summary>Adds copies of lines of known products; a line without id gets a new one.</summary>
         private void AddLines(Cart cart, IEnumerable<CartLine> lines)
         {
             List<CartLineData> added = lines.Select(l => l.LineData.Copy()).ToList();
-            added.ForEach(l => this.runtime.GetProduct(l.ProductId, out ProductVariant variant));
+            added.ForEach(l => this.runtime.GetProduct(l.ProductId, out _));
             added.ForEach(l => l.LineId = string.IsNullOrEmpty(l.LineId) ? this.runtime.NewId() : l.LineId);
             added.ForEach(l => cart.CartLines.Add(new CartLine { LineData = l }));
         }
 
+        /// <summary>Replaces lines by line id once all of them are checked.</summary>
         private void UpdateLines(Cart cart, IEnumerable<CartLine> lines)
         {
             foreach (CartLine line in lines)
             {
                 this.Line(cart, line.LineId);
-                this.runtime.GetProduct(line.ProductId, out ProductVariant variant);
+                this.runtime.GetProduct(line.ProductId, out _);
                 this.CheckMode(line.DeliveryMode);
             }
 
             lines.Select(l => l.LineData.Copy()).ToList().ForEach(l => this.Line(cart, l.LineId).LineData = l);
         }
 
+        /// <summary>Adds known discount codes to a copy of the existing ones; an unknown code is refused.</summary>
         private IList<string> CheckCodes(IEnumerable<string> codes, IList<string> existing)
         {
             var result = new List<string>(existing);
@@ -372,12 +380,13 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             return result;
         }
 
-        private IEnumerable<DeliveryOption> Options(Address address, bool all)
+        /// <summary>The delivery modes that ship to an address's country.</summary>
+        private IEnumerable<DeliveryOption> Options(Address address)
         {
-            return this.runtime.Data.DeliveryModes.Where(m => all || (address != null && m.Countries.Contains(address.Country, StringComparer.OrdinalIgnoreCase)))
-                .ToList<DeliveryOption>();
+            return this.runtime.Data.DeliveryModes.Where(m => address != null && m.Countries.Contains(address.Country, StringComparer.OrdinalIgnoreCase)).ToList<DeliveryOption>();
         }
 
+        /// <summary>Finds a gift card or throws.</summary>
         private GiftCard FindGiftCard(string giftCardId)
         {
             return this.runtime.Data.GiftCards.FirstOrDefault(g => string.Equals(g.Id, giftCardId, StringComparison.OrdinalIgnoreCase))

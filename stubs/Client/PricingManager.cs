@@ -35,7 +35,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                 if (product != null)
                 {
                     decimal price = variant?.Price ?? product.Price;
-                    result.Add(new ProductPrice { ProductId = id, BasePrice = price, AdjustedPrice = price, DiscountedPrice = Math.Round(price * (100m - percentage) / 100m, 2), CurrencyCode = this.runtime.Data.Configuration.Currency });
+                    result.Add(new ProductPrice { ProductId = id, BasePrice = price, AdjustedPrice = price, DiscountedPrice = Math.Round(price * (100m - percentage) / 100m, 2) });
                 }
             }
 

@@ -29,7 +29,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             var products = new List<Product>();
             foreach (long id in criteria.Ids ?? new long[0])
             {
-                Product product = this.runtime.FindProduct(id, out ProductVariant variant);
+                Product product = this.runtime.FindProduct(id, out _);
                 if (product != null)
                 {
                     map[id] = product.RecordId;
@@ -52,7 +52,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             var result = new List<ProductAvailableQuantity>();
             foreach (long id in productIds)
             {
-                Product product = this.runtime.FindProduct(id, out ProductVariant variant);
+                Product product = this.runtime.FindProduct(id, out _);
                 if (product != null)
                 {
                     var ids = new HashSet<long> { id };

@@ -51,6 +51,12 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
     {
         public long AffiliationId { get; set; }
         public RetailAffiliationType AffiliationType { get; set; }
+
+        /// <summary>Copies the affiliation.</summary>
+        internal AffiliationLoyaltyTier Copy()
+        {
+            return (AffiliationLoyaltyTier)this.MemberwiseClone();
+        }
     }
 
     /// <summary>A shopping or checkout cart.</summary>
@@ -86,7 +92,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         {
             var copy = (Cart)this.MemberwiseClone();
             copy.CartLines = new Collection<CartLine>(this.CartLines.Select(l => new CartLine { LineData = l.LineData.Copy() }).ToList());
-            copy.AffiliationLines = this.AffiliationLines.Select(a => new AffiliationLoyaltyTier { AffiliationId = a.AffiliationId, AffiliationType = a.AffiliationType }).ToList();
+            copy.AffiliationLines = this.AffiliationLines.Select(a => a.Copy()).ToList();
             copy.DiscountCodes = new List<string>(this.DiscountCodes);
             copy.PromotionLines = new List<string>(this.PromotionLines);
             copy.ShippingAddress = this.ShippingAddress?.Copy();

@@ -56,7 +56,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
             ProductVariant variant;
             if (productId != this.RecordId && this.CompositionInformation.VariantInformation.IndexedVariants.TryGetValue(productId, out variant))
             {
-                foreach (var pair in new[] { ("Color", variant.Color), ("Size", variant.Size), ("Style", variant.Style) })
+                foreach (var pair in new[] { ("Color", variant.Color), ("Size", variant.Size) })
                 {
                     if (pair.Item2 != null)
                     {
@@ -165,13 +165,11 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
     /// <summary>Product search criteria.</summary>
     public class ProductSearchCriteria
     {
-        /// <summary>Initializes a new instance of the <see cref="ProductSearchCriteria"/> class.</summary>
+        /// <summary>Initializes a new instance of the <see cref="ProductSearchCriteria"/> class (the stand-in has one channel).</summary>
         public ProductSearchCriteria(long channelId)
         {
-            this.ChannelId = channelId;
         }
 
-        public long ChannelId { get; set; }
         public CommerceEntityDataLevel DataLevel { get; set; }
         public IList<long> CategoryIds { get; set; }
         public IList<long> Ids { get; set; }
@@ -193,6 +191,5 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         public decimal BasePrice { get; set; }
         public decimal AdjustedPrice { get; set; }
         public decimal DiscountedPrice { get; set; }
-        public string CurrencyCode { get; set; }
     }
 }

@@ -13,14 +13,8 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// <summary>Created.</summary>
         Created = 1,
 
-        /// <summary>Delivered.</summary>
-        Delivered = 3,
-
         /// <summary>Invoiced.</summary>
-        Invoiced = 4,
-
-        /// <summary>Canceled.</summary>
-        Canceled = 7
+        Invoiced = 4
     }
 
     /// <summary>An order.</summary>

@@ -2,7 +2,6 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
 {
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using System.Linq;
     using Microsoft.Dynamics.Commerce.Runtime;
     using Microsoft.Dynamics.Commerce.Runtime.Client;
     using Microsoft.Dynamics.Commerce.Runtime.DataModel;
@@ -79,7 +78,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
         /// <returns>The loyalty cards with their status.</returns>
         public virtual IEnumerable<Models.LoyaltyCard> GetAllLoyaltyCardsStatus(string customerId)
         {
-            return this.GetLoyaltyCards(customerId).Select(c => this.GetLoyaltyCardStatus(c.CardNumber)).ToList();
+            // The customer's cards come with their status, so no lookup per card is needed.
+            return this.GetLoyaltyCards(customerId);
         }
 
         /// <summary>

@@ -58,10 +58,6 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
         public virtual WishList CreateWishList(WishList wishList, string customerId)
         {
             wishList.CustomerId = customerId;
-            if (wishList.WishListLines == null)
-            {
-                wishList.WishListLines = new Collection<WishListLine>();
-            }
 
             return WishListMapper.ConvertToViewModel(CreateManager().CreateCommerceList(WishListMapper.ConvertToDataModel(wishList)));
         }

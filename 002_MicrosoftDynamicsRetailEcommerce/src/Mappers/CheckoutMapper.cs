@@ -15,14 +15,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
         /// Converts the specified data model delivery preferences into a view model.
         /// </summary>
         /// <param name="preferences">The delivery preferences to convert.</param>
-        /// <returns>The view model, or null for null preferences.</returns>
+        /// <returns>The view model.</returns>
         internal static Models.CartDeliveryPreferences ConvertToViewModel(DataModel.CartDeliveryPreferences preferences)
         {
-            if (preferences == null)
-            {
-                return null;
-            }
-
             return new Models.CartDeliveryPreferences
             {
                 HeaderDeliveryPreferenceTypes = ConvertToViewModel(preferences.HeaderDeliveryPreferenceTypes),

@@ -23,8 +23,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 FirstName = customer.FirstName,
                 LastName = customer.LastName,
                 Email = customer.Email,
-                Phone = customer.Phone,
-                Language = customer.Language
+                Phone = customer.Phone
             };
         }
 
@@ -56,7 +55,6 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             target.LastName = source.LastName;
             target.Email = source.Email;
             target.Phone = source.Phone;
-            target.Language = source.Language;
             return target;
         }
 

@@ -39,11 +39,5 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models
         /// </summary>
         [DataMember]
         public string Phone { get; set; }
-
-        /// <summary>
-        /// Gets or sets the language.
-        /// </summary>
-        [DataMember]
-        public string Language { get; set; }
     }
 }

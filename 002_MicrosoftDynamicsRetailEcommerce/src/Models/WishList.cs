@@ -12,6 +12,14 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models
     public class WishList
     {
         /// <summary>
+        /// Initializes a new instance of the <see cref="WishList"/> class, with no lines.
+        /// </summary>
+        public WishList()
+        {
+            this.WishListLines = new Collection<WishListLine>();
+        }
+
+        /// <summary>
         /// Gets or sets the id.
         /// </summary>
         [DataMember]
