@@ -123,6 +123,8 @@ namespace Microsoft.Dynamics.Commerce.Runtime
         /// <summary>Computes prices, line amounts, discounts, charges and totals of a cart.</summary>
         internal void Calculate(Cart cart)
         {
+            var affiliationIds = (cart.AffiliationLines ?? new AffiliationLoyaltyTier[0]).Select(a => a.AffiliationId).ToList();
+            decimal affiliationPercentage = this.AffiliationPercentage(affiliationIds);
             foreach (CartLineData line in cart.CartLines.Select(l => l.LineData))
             {
                 Product product = this.GetProduct(line.ProductId, out ProductVariant variant);
@@ -136,6 +138,11 @@ namespace Microsoft.Dynamics.Commerce.Runtime
                 decimal amount = line.Price * line.Quantity;
                 line.DiscountLines = line.IsGiftCardLine ? new List<DiscountLine>() : this.Discounts(cart.DiscountCodes, product)
                     .Select(d => new DiscountLine { OfferName = d.OfferName, Amount = Math.Round(amount * d.Percentage / 100m, 2) }).ToList();
+                if (!line.IsGiftCardLine && affiliationPercentage != 0m)
+                {
+                    line.DiscountLines = line.DiscountLines.Append(new DiscountLine { OfferName = "Affiliation " + string.Join(", ", affiliationIds), Amount = Math.Round(amount * affiliationPercentage / 100m, 2) }).ToList();
+                }
+
                 line.DiscountAmount = line.DiscountLines.Sum(d => d.Amount);
                 line.TaxAmount = 0m;
                 line.TaxAmountExclusive = 0m;
@@ -148,6 +155,12 @@ namespace Microsoft.Dynamics.Commerce.Runtime
             cart.ChargeAmount = cart.CartLines.Select(l => string.IsNullOrEmpty(l.DeliveryMode) ? cart.DeliveryMode : l.DeliveryMode)
                 .Where(m => !string.IsNullOrEmpty(m)).Distinct(StringComparer.OrdinalIgnoreCase).Sum(m => this.GetDeliveryMode(m).Charge);
             cart.TotalAmount = cart.SubtotalAmount - cart.DiscountAmount + cart.ChargeAmount + cart.TaxAmount;
+        }
+
+        /// <summary>Gives the summed discount percentage of the given affiliations.</summary>
+        internal decimal AffiliationPercentage(IEnumerable<long> affiliationIds)
+        {
+            return this.Data.Affiliations.Where(a => affiliationIds.Contains(a.AffiliationId)).Sum(a => a.DiscountPercentage);
         }
 
         /// <summary>Gives the discounts of the given codes that apply to a product.</summary>

@@ -79,7 +79,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         }
 
         [Fact]
-        public void UpdateAddresses_NewListIsKept()
+        public void UpdateAddresses_NewListIsKept_WithRecordIds_LessDeactivated()
         {
             Assert.Equal("1 Main St", Shop.SignInAsJane().Customer.GetAddresses().Addresses.Single().Street);
 
@@ -90,8 +90,16 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             var work = new Address { Name = "Test Shopper", Street = "9 Oak Ave", City = "Portland", State = "OR", ZipCode = "97201", Country = "US", AddressType = AddressType.Invoice };
             Assert.Empty(shop.Customer.UpdateAddresses(new[] { home, work }).Errors);
             Assert.Equal(new[] { "2 Pine St|Seattle|Delivery", "9 Oak Ave|Portland|Invoice" }, shop.Customer.GetAddresses().Addresses.Select(a => a.Street + "|" + a.City + "|" + a.AddressType));
-            Assert.Empty(shop.Customer.UpdateAddresses(new[] { work }).Errors);
-            Assert.Equal("9 Oak Ave", shop.Customer.GetAddresses().Addresses.Single().Street);
+            Address[] saved = shop.Customer.GetAddresses().Addresses.ToArray();
+            Assert.All(saved, a => Assert.NotEqual(0, a.RecordId));
+            Assert.Equal(2, saved.Select(a => a.RecordId).Distinct().Count());
+            saved[0].Deactivate = true;
+            saved[1].Street = "10 Oak Ave";
+            Assert.Empty(shop.Customer.UpdateAddresses(saved).Errors);
+            Address kept = shop.Customer.GetAddresses().Addresses.Single();
+            Assert.Equal(("10 Oak Ave", saved[1].RecordId), (kept.Street, kept.RecordId));
+            Assert.Empty(shop.Customer.UpdateAddresses(new[] { home }).Errors);
+            Assert.Equal("2 Pine St", shop.Customer.GetAddresses().Addresses.Single().Street);
         }
 
         [Fact]

@@ -56,7 +56,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             Assert.Equal(160m, all.RewardPoints.Single().ActivePoints);
 
             var latest = shop.Loyalty.GetLoyaltyCardTransactions("LC-0001", "CCPoints", 2).LoyaltyCardTransactions;
-            Assert.Equal(new[] { "LT-0004:-20", "LT-0003:-50" }, latest.Select(t => t.TransactionId + ":" + t.RewardPointAmountQuantity.ToString("0")));
+            Assert.Equal(new[] { "LT-0004:Expire:-20", "LT-0003:Redeem:-50" }, latest.Select(t => t.TransactionId + ":" + t.EntryTypeFriendly + ":" + t.RewardPointAmountQuantity.ToString("0")));
             Assert.Equal(new[] { "LT-0004", "LT-0003", "LT-0002", "LT-0001" }, shop.Loyalty.GetLoyaltyCardTransactions("LC-0001", "CCPoints", -1).LoyaltyCardTransactions.Select(t => t.TransactionId));
         }
     }

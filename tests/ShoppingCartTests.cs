@@ -164,7 +164,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
         }
 
         [Fact]
-        public void AffiliationTiersSetOnTheCart_AreReadBack()
+        public void AffiliationTiersSetOnTheCart_AreReadBack_AndDiscountTheCart()
         {
             var shop = new Shop();
             shop.AddMugsAndShirt();
@@ -174,6 +174,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 
             Assert.Empty(response.Errors);
             Assert.Equal(new long[] { 502, 501 }, response.AffiliationLoyaltyTiers);
+            ShoppingCart cart = shop.Cart.GetShoppingCart(false, All).ShoppingCart;
+            Assert.Equal((9.20m, 36.80m), (cart.DiscountAmount, cart.TotalAmount));
+            Assert.All(cart.Items, i => Assert.Equal("Affiliation 502, 501", i.OfferNames));
         }
 
         [Fact]

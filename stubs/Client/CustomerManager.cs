@@ -50,6 +50,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
 
                 created.NewCustomerPartyNumber = null;
                 created.AccountNumber = string.Format(CultureInfo.InvariantCulture, "C-{0}", 5000 + this.runtime.Next());
+                this.KeepAddresses(created);
                 this.runtime.Customers.Add(created.AccountNumber, created);
                 return created.Copy();
             }
@@ -63,6 +64,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                 Customer stored = this.Get(customer.AccountNumber);
                 Customer updated = customer.Copy();
                 updated.PartyNumber = stored.PartyNumber;
+                this.KeepAddresses(updated);
                 this.runtime.Customers[stored.AccountNumber] = updated;
                 return updated.Copy();
             }
@@ -134,6 +136,16 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         private Customer Get(string accountNumber)
         {
             return (accountNumber == null ? null : this.runtime.Customers.GetValueOrDefault(accountNumber)) ?? throw CommerceRuntime.NotFound("Customer", accountNumber);
+        }
+
+        /// <summary>Drops the deactivated addresses of a customer to store and gives each new one a record id.</summary>
+        private void KeepAddresses(Customer customer)
+        {
+            customer.Addresses = customer.Addresses.Where(a => a?.Deactivate == false).ToList();
+            foreach (Address address in customer.Addresses.Where(a => a.RecordId == 0))
+            {
+                address.RecordId = 68719485000 + this.runtime.Next();
+            }
         }
 
         /// <summary>Records a copy of a mail in the outbox.</summary>

@@ -98,7 +98,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
             foreach (LoyaltyRewardPoint point in this.runtime.Data.Loyalty.RewardPoints)
             {
                 var transactions = this.Transactions(card, point.RewardPointId).ToList();
-                Func<int, decimal> sum = type => Math.Abs(transactions.Where(t => t.EntryType == type).Sum(t => t.RewardPointAmountQuantity));
+                Func<LoyaltyRewardPointEntryType, decimal> sum = type => Math.Abs(transactions.Where(t => t.EntryType == type).Sum(t => t.RewardPointAmountQuantity));
                 result.RewardPoints.Add(new LoyaltyRewardPoint
                 {
                     RewardPointId = point.RewardPointId,
@@ -109,10 +109,10 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
                     RedeemRanking = point.RedeemRanking,
                     RewardPointCurrency = point.RewardPointCurrency,
                     RewardPointType = point.RewardPointType,
-                    IssuedPoints = sum(1),
-                    UsedPoints = sum(2),
-                    ExpiredPoints = sum(3),
-                    ActivePoints = sum(1) - sum(2) - sum(3),
+                    IssuedPoints = sum(LoyaltyRewardPointEntryType.Earn),
+                    UsedPoints = sum(LoyaltyRewardPointEntryType.Redeem),
+                    ExpiredPoints = sum(LoyaltyRewardPointEntryType.Expire),
+                    ActivePoints = sum(LoyaltyRewardPointEntryType.Earn) - sum(LoyaltyRewardPointEntryType.Redeem) - sum(LoyaltyRewardPointEntryType.Expire),
                 });
             }
 

@@ -27,7 +27,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         public ReadOnlyCollection<ProductPrice> GetProductPrices(long channelId, long? catalogId, IEnumerable<long> productIds, DateTimeOffset activeDate, string customerAccountNumber, IEnumerable<AffiliationLoyaltyTier> affiliationLoyaltyTiers)
         {
             var affiliationIds = (affiliationLoyaltyTiers ?? new AffiliationLoyaltyTier[0]).Select(a => a.AffiliationId).ToList();
-            decimal percentage = this.runtime.Data.Affiliations.Where(a => affiliationIds.Contains(a.AffiliationId)).Sum(a => a.DiscountPercentage);
+            decimal percentage = this.runtime.AffiliationPercentage(affiliationIds);
             var result = new List<ProductPrice>();
             foreach (long id in productIds)
             {

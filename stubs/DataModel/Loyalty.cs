@@ -67,7 +67,20 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         public decimal UsedPoints { get; set; }
     }
 
-    /// <summary>A loyalty card transaction; EntryType 1 earn, 2 redeem, 3 expire.</summary>
+    /// <summary>The kind of a loyalty card transaction.</summary>
+    public enum LoyaltyRewardPointEntryType
+    {
+        /// <summary>Points earned.</summary>
+        Earn = 1,
+
+        /// <summary>Points redeemed.</summary>
+        Redeem = 2,
+
+        /// <summary>Points expired.</summary>
+        Expire = 3,
+    }
+
+    /// <summary>A loyalty card transaction.</summary>
     public class LoyaltyCardTransaction
     {
         public string ChannelName { get; set; }
@@ -78,7 +91,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.DataModel
         /// <summary>The expiration date (UTC).</summary>
         public DateTime ExpirationDate { get; set; }
 
-        public int EntryType { get; set; }
+        public LoyaltyRewardPointEntryType EntryType { get; set; }
 
         /// <summary>The points (negative for redeem and expire).</summary>
         public decimal RewardPointAmountQuantity { get; set; }
