@@ -123,8 +123,9 @@ namespace Microsoft.Dynamics.Commerce.Runtime
         /// <summary>Computes prices, line amounts, discounts, charges and totals of a cart.</summary>
         internal void Calculate(Cart cart)
         {
-            var affiliationIds = (cart.AffiliationLines ?? new AffiliationLoyaltyTier[0]).Select(a => a.AffiliationId).ToList();
-            decimal affiliationPercentage = this.AffiliationPercentage(affiliationIds);
+            decimal affiliationPercentage = this.AffiliationPercentage(cart.AffiliationLines);
+            var affiliationDiscounts = affiliationPercentage == 0m ? new DiscountData[0]
+                : new[] { new DiscountData { OfferName = "Affiliation " + string.Join(", ", cart.AffiliationLines.Select(a => a.AffiliationId)), Percentage = affiliationPercentage } };
             foreach (CartLineData line in cart.CartLines.Select(l => l.LineData))
             {
                 Product product = this.GetProduct(line.ProductId, out ProductVariant variant);
@@ -136,13 +137,8 @@ namespace Microsoft.Dynamics.Commerce.Runtime
                 line.ItemId = line.ItemId ?? variant?.ItemId ?? product.ItemId;
                 line.InventoryDimensionId = line.InventoryDimensionId ?? variant?.InventoryDimensionId ?? string.Empty;
                 decimal amount = line.Price * line.Quantity;
-                line.DiscountLines = line.IsGiftCardLine ? new List<DiscountLine>() : this.Discounts(cart.DiscountCodes, product)
+                line.DiscountLines = line.IsGiftCardLine ? new List<DiscountLine>() : this.Discounts(cart.DiscountCodes, product).Concat(affiliationDiscounts)
                     .Select(d => new DiscountLine { OfferName = d.OfferName, Amount = Math.Round(amount * d.Percentage / 100m, 2) }).ToList();
-                if (!line.IsGiftCardLine && affiliationPercentage != 0m)
-                {
-                    line.DiscountLines = line.DiscountLines.Append(new DiscountLine { OfferName = "Affiliation " + string.Join(", ", affiliationIds), Amount = Math.Round(amount * affiliationPercentage / 100m, 2) }).ToList();
-                }
-
                 line.DiscountAmount = line.DiscountLines.Sum(d => d.Amount);
                 line.TaxAmount = 0m;
                 line.TaxAmountExclusive = 0m;
@@ -157,9 +153,10 @@ namespace Microsoft.Dynamics.Commerce.Runtime
             cart.TotalAmount = cart.SubtotalAmount - cart.DiscountAmount + cart.ChargeAmount + cart.TaxAmount;
         }
 
-        /// <summary>Gives the summed discount percentage of the given affiliations.</summary>
-        internal decimal AffiliationPercentage(IEnumerable<long> affiliationIds)
+        /// <summary>Gives the summed discount percentage of the given affiliations (none for null).</summary>
+        internal decimal AffiliationPercentage(IEnumerable<AffiliationLoyaltyTier> affiliationLoyaltyTiers)
         {
+            var affiliationIds = (affiliationLoyaltyTiers ?? new AffiliationLoyaltyTier[0]).Select(a => a.AffiliationId).ToList();
             return this.Data.Affiliations.Where(a => affiliationIds.Contains(a.AffiliationId)).Sum(a => a.DiscountPercentage);
         }
 

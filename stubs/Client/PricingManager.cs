@@ -26,8 +26,7 @@ namespace Microsoft.Dynamics.Commerce.Runtime.Client
         /// <summary>The price of each known product, less the discount percentages of the given affiliations.</summary>
         public ReadOnlyCollection<ProductPrice> GetProductPrices(long channelId, long? catalogId, IEnumerable<long> productIds, DateTimeOffset activeDate, string customerAccountNumber, IEnumerable<AffiliationLoyaltyTier> affiliationLoyaltyTiers)
         {
-            var affiliationIds = (affiliationLoyaltyTiers ?? new AffiliationLoyaltyTier[0]).Select(a => a.AffiliationId).ToList();
-            decimal percentage = this.runtime.AffiliationPercentage(affiliationIds);
+            decimal percentage = this.runtime.AffiliationPercentage(affiliationLoyaltyTiers);
             var result = new List<ProductPrice>();
             foreach (long id in productIds)
             {
