@@ -18,7 +18,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             Assert.Equal("PICKUP", configuration.PickupDeliveryModeCode);
             Assert.Equal("EMAIL", configuration.EmailDeliveryModeCode);
             Assert.Equal("GIFTCARD", configuration.GiftCardItemId);
-            Assert.Equal("UTC", configuration.TimeZoneInfoId);
+            Assert.Equal("America/Los_Angeles", configuration.TimeZoneInfoId);
         }
 
         [Fact]

@@ -44,6 +44,13 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 
             shop.Session.SetCartIdInPersistenceStorage(SessionType.Anonymous, CartType.Checkout, first.ShoppingCart.CartId);
             Assert.Equal(DataValidationErrors.CartNotFound, Assert.Single(shop.Cart.GetShoppingCart(true, All).Errors).ErrorCode);
+
+            // A cart id that no longer exists is refused as not found by the calls that change the cart.
+            var pickup = shop.Checkout.SetOrderDeliveryOption(new SelectedDeliveryOption { DeliveryModeId = "PICKUP", DeliveryPreferenceId = "PickupFromStore", StoreAddress = new StoreAddress { StoreId = "S0001" } }, All);
+            var lines = shop.Checkout.SetLineDeliveryOptions(new[] { new SelectedLineDeliveryOption { LineId = checkout.Items[0].LineId, DeliveryModeId = "STD", DeliveryPreferenceId = "ShipToAddress", CustomAddress = UsAddress } }, All);
+            shop.Session.SetCartIdInPersistenceStorage(SessionType.Anonymous, CartType.Shopping, first.ShoppingCart.CartId);
+            var restarted = shop.Cart.CommenceCheckout(All);
+            Assert.All(new[] { pickup, lines, restarted }, r => Assert.Equal(DataValidationErrors.CartNotFound, Assert.Single(r.Errors).ErrorCode));
         }
 
         [Fact]

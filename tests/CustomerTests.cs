@@ -127,7 +127,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 
             controller.SendEmailToCustomer(john.AccountNumber, "Welcome", "https://shop.example.com/welcome");
             mail = outbox.GetSentEmails().Last();
-            Assert.Equal((Email, CustomerController.ResetPasswordEmailTemplate, false), (mail.EmailAddress, mail.TemplateId, mail.IsActivation));
+            Assert.Equal((Email, "Welcome", false), (mail.EmailAddress, mail.TemplateId, mail.IsActivation));
             Assert.Equal("https://shop.example.com/welcome", mail.Content.Single(p => p.Name == "ActivationUrl").Value);
         }
 

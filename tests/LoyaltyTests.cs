@@ -1,5 +1,6 @@
 namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 {
+    using System;
     using System.Linq;
     using Microsoft.Dynamics.Commerce.Runtime;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
@@ -57,7 +58,12 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 
             var latest = shop.Loyalty.GetLoyaltyCardTransactions("LC-0001", "CCPoints", 2).LoyaltyCardTransactions;
             Assert.Equal(new[] { "LT-0004:Expire:-20", "LT-0003:Redeem:-50" }, latest.Select(t => t.TransactionId + ":" + t.EntryTypeFriendly + ":" + t.RewardPointAmountQuantity.ToString("0")));
-            Assert.Equal(new[] { "LT-0004", "LT-0003", "LT-0002", "LT-0001" }, shop.Loyalty.GetLoyaltyCardTransactions("LC-0001", "CCPoints", -1).LoyaltyCardTransactions.Select(t => t.TransactionId));
+            var transactions = shop.Loyalty.GetLoyaltyCardTransactions("LC-0001", "CCPoints", -1).LoyaltyCardTransactions;
+            Assert.Equal(new[] { "LT-0004", "LT-0003", "LT-0002", "LT-0001" }, transactions.Select(t => t.TransactionId));
+
+            // Entered at 16:30 UTC: date and time both in the channel's time zone (08:30 in Seattle).
+            LoyaltyCardTransaction entry = transactions.Single(t => t.TransactionId == "LT-0002");
+            Assert.Equal((new DateTime(2025, 3, 2, 8, 30, 0).ToString(), new DateTime(2025, 3, 2, 8, 30, 0).ToShortTimeString()), (entry.EntryDate, entry.EntryTime));
         }
     }
 }

@@ -1,5 +1,6 @@
 namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
 {
+    using System;
     using System.Linq;
     using Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Models;
     using Xunit;
@@ -20,6 +21,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             Assert.Equal(new[] { "1001x2", "1003x1" }, first.Items.Select(i => i.ProductId + "x" + i.Quantity));
             SalesOrder second = jane.Order.GetCommittedSalesOrderByConfirmationId("WEB-0002", false).SalesOrder;
             Assert.Equal(("SO-0002", "$5.70", "SAVE10"), (second.SalesId, second.DiscountAmountWithCurrency, second.DiscountCodes.Single()));
+            // Placed at 02:00 Seattle time (stored with its -07:00 offset), shown in the channel's time zone.
+            Assert.Equal(new DateTime(2025, 6, 20, 2, 0, 0).ToString(), second.OrderPlacedDate);
 
             // A pending order, found by its transaction id (the checkout cart's id).
             var shop = new Shop();

@@ -177,6 +177,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             ShoppingCart cart = shop.Cart.GetShoppingCart(false, All).ShoppingCart;
             Assert.Equal((9.20m, 36.80m), (cart.DiscountAmount, cart.TotalAmount));
             Assert.All(cart.Items, i => Assert.Equal("Affiliation 502, 501", i.OfferNames));
+
+            // Without a cart there are no tiers to read, and none can be set.
+            var noCart = new Shop().Cart;
+            Assert.Empty(noCart.GetCartAffiliationLoyaltyTiers().AffiliationLoyaltyTiers);
+            Assert.Equal(DataValidationErrors.CartNotFound, Assert.Throws<DataValidationException>(() => noCart.SetCartAffiliationLoyaltyTiers(new long[] { 501 })).ErrorResourceId);
         }
 
         [Fact]
@@ -205,6 +210,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Tests
             Assert.Equal(ServiceExecution.GeneralErrorCode, Assert.Single(updated.Errors).ErrorCode);
             Assert.Equal(DataValidationErrors.ObjectNotFound, Assert.Single(removed.Errors).ErrorCode);
             Assert.Equal(Lines(cart), Lines(shop.Cart.GetShoppingCart(false, All).ShoppingCart));
+
+            shop.Session.SetCartIdInPersistenceStorage(SessionType.Anonymous, CartType.Shopping, "no-such-cart");
+            updated = shop.Cart.UpdateItems(false, new[] { new TransactionItem { LineId = cart.Items[0].LineId, Quantity = 1 } }, All);
+            Assert.Equal(DataValidationErrors.CartNotFound, Assert.Single(updated.Errors).ErrorCode);
         }
 
         [Theory]

@@ -60,8 +60,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                         {
                             // Configuration is applied before the instance is published to the
                             // field.
-                            this.controllerValue = this.CreateController();
-                            this.controllerValue.SetConfiguration(this.Configuration);
+                            T controller = this.CreateController();
+                            controller.SetConfiguration(this.Configuration);
+                            this.controllerValue = controller;
                         }
                     }
                 }

@@ -333,8 +333,12 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                     // Calls the private overload, which may also claim or merge an anonymous cart
                     // and clear the anonymous id from storage as a side effect.
                     var shoppingCart = GetShoppingCart(sessionType: sessionType, dataLevel: ShoppingCartDataLevel.Minimal); // prefetch only the cart id (outside request's data level specification)
-                    // If the customer has no active cart and no anonymous id is stored, the fetch
-                    // returns null and this dereference throws.
+                    // With no active cart and no anonymous cart to claim there is nothing to check out.
+                    if (shoppingCart == null)
+                    {
+                        throw new InvalidOperationException("No shopping cart was found for the signed-in customer.");
+                    }
+
                     shoppingCartId = shoppingCart.CartId;
                     this.ServiceUtility.SetCartIdInPersistenceStorage(sessionType: sessionType, cartType: CartType.Shopping, cartId: shoppingCartId);
                 }

@@ -257,6 +257,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
                     // first. The store is then stamped on every line and sent in a second update,
                     // so all lines are picked up at the same store.
                     responseCart = orderManager.GetCart(shoppingCartId, customerId, CalculationModes.All);
+                    if (responseCart == null)
+                    {
+                        throw new DataValidationException(DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", shoppingCartId);
+                    }
+
                     responseCart.ShippingAddress = deliveryAddress;
                     responseCart.DeliveryMode = selectedDeliveryOption.DeliveryModeId;
                     responseCart = orderManager.CreateOrUpdateCart(responseCart);
@@ -384,6 +389,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             // The cart is read without recalculation; calculation happens once when the modified
             // lines are saved.
             Cart cart = orderManager.GetCart(shoppingCartId, customerId, CalculationModes.None);
+            if (cart == null)
+            {
+                throw new DataValidationException(DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", shoppingCartId);
+            }
 
             this.UpdateCartLineShippingAddresses(lineDeliveryOptions, cart.CartLines);
 

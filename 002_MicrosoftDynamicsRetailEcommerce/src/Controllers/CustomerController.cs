@@ -91,11 +91,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
                     {
                         if (this.channelControllerValue == null)
                         {
-                            this.channelControllerValue = new ChannelController();
-                            // Configuration is applied before the field is read by anyone else. A
-                            // ChannelController that is handed out before this call would have no
-                            // settings.
-                            this.channelControllerValue.SetConfiguration(this.Configuration);
+                            // Configuration is applied before the controller is published to the
+                            // field, so no other thread can get one without settings.
+                            ChannelController controller = new ChannelController();
+                            controller.SetConfiguration(this.Configuration);
+                            this.channelControllerValue = controller;
                         }
                     }
                 }
@@ -484,8 +484,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             CommerceRuntime runtime = CrtUtilities.GetCommerceRuntime();
             CustomerManager manager = CustomerManager.Create(runtime);
 
-            // The template sent is always ResetPasswordEmailTemplate.
-            manager.SendEmailToCustomer(customerId, ResetPasswordEmailTemplate, emailContent);
+            manager.SendEmailToCustomer(customerId, templateId, emailContent);
         }
 
         /// <summary>

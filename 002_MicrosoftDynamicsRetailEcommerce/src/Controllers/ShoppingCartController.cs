@@ -216,9 +216,12 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             var cRuntime = CrtUtilities.GetCommerceRuntime();
             var manager = OrderManager.Create(cRuntime);
 
-            // The cart is not checked for null, so an unknown id throws NullReferenceException on
-            // AffiliationLines.
             var cart = manager.GetCart(cartId, CalculationModes.None);
+            if (cart == null)
+            {
+                throw new Commerce.Runtime.DataValidationException(Commerce.Runtime.DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", cartId);
+            }
+
             // All existing affiliation lines are cleared, not only the General ones, so the list
             // passed in fully replaces them. An empty list removes every affiliation.
             cart.AffiliationLines.Clear();
@@ -243,6 +246,13 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
 
             var cart = manager.GetCart(cartId, CalculationModes.None);
             IList<long> affiliationLoyaltyTierIdList = new List<long>();
+
+            // Without a cart there are no tiers, so the list stays empty.
+            if (cart == null)
+            {
+                return affiliationLoyaltyTierIdList;
+            }
+
             // Only General affiliations are returned, matching the type
             // SetCartAffiliationLoyaltyTiers writes. Other affiliation types stay on the cart but
             // are not listed.
@@ -276,10 +286,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
 
             CommerceRuntime cRuntime = CrtUtilities.GetCommerceRuntime();
             OrderManager manager = OrderManager.Create(cRuntime);
-            // The cart is not checked for null here, so an unknown cart id fails inside the loop
-            // rather than with CartNotFound. The null check after UpdateCartLines only covers what
-            // that call returns.
             Cart cart = manager.GetCart(shoppingCartId, customerId, CalculationModes.None);
+            if (cart == null)
+            {
+                throw new Commerce.Runtime.DataValidationException(Commerce.Runtime.DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", shoppingCartId);
+            }
 
             foreach (SdkModel.TransactionItem i in items)
             {
@@ -450,9 +461,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
 
             CommerceRuntime cRuntime = CrtUtilities.GetCommerceRuntime();
             OrderManager manager = OrderManager.Create(cRuntime);
-            // The source cart is not checked for null, so an unknown id fails on
-            // cart.LoyaltyCardId below rather than with CartNotFound.
             Cart cart = manager.GetCart(shoppingCartId, customerId, CalculationModes.None);
+            if (cart == null)
+            {
+                throw new Commerce.Runtime.DataValidationException(Commerce.Runtime.DataValidationErrors.CartNotFound, "Shopping cart {0} was not found.", shoppingCartId);
+            }
 
             // generate a transaction Id for the checkout cart.
             string checkoutCartId = TokenHelper.GenerateTransactionId();

@@ -297,13 +297,13 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 expirationDate = loyaltyCardTransaction.ExpirationDate;
             }
 
-            // EntryDate and ExpirationDateFriendly use the store time zone and the current thread
-            // culture, but EntryTime is taken from the unconverted value.
+            // EntryDate, EntryTime and ExpirationDateFriendly use the store time zone and the
+            // current thread culture.
             Models.LoyaltyCardTransaction loyaltyCardTransactionView = new Models.LoyaltyCardTransaction
             {
                 ChannelName = loyaltyCardTransaction.ChannelName,
                 EntryDate = entryDate.ToString(),
-                EntryTime = loyaltyCardTransaction.EntryDateTime.ToShortTimeString(),
+                EntryTime = entryDate.ToShortTimeString(),
                 EntryTypeFriendly = loyaltyCardTransaction.EntryType.ToString(),
                 ExpirationDateFriendly = expirationDate.ToString(),
                 RewardPointAmountQuantity = loyaltyCardTransaction.RewardPointAmountQuantity,

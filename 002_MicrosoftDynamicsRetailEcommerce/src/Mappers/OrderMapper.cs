@@ -285,9 +285,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             if (!string.IsNullOrWhiteSpace(timeZoneId))
             {
                 var timezone = TimeZoneInfo.FindSystemTimeZoneById(timeZoneId);
-                // ConvertTimeFromUtc throws if the DateTime's Kind is Local;
+                // The stored instant is converted from UTC whatever offset it was saved with;
                 // FindSystemTimeZoneById throws for an id the machine does not know.
-                orderPlacedDate = TimeZoneInfo.ConvertTimeFromUtc(order.OrderPlacedDate.DateTime, timezone);
+                orderPlacedDate = TimeZoneInfo.ConvertTimeFromUtc(order.OrderPlacedDate.UtcDateTime, timezone);
             }
             else
             {
@@ -302,7 +302,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 ChannelId = order.ChannelId,
                 OrderPlacedDate = orderPlacedDate.ToString(),
                 PaymentStatus = (int)order.Status,
-                RequestedDeliveryDate = order.RequestedDeliveryDate.GetValueOrDefault().DateTime.ToShortDateString(),
+                RequestedDeliveryDate = order.RequestedDeliveryDate.HasValue ? order.RequestedDeliveryDate.Value.DateTime.ToShortDateString() : string.Empty,
                 SalesId = order.SalesId,
                 Status = order.Status.ToString(),
                 TaxAmountWithCurrency = Utilities.ToCurrencyString(order.TaxAmount, currentCulture),

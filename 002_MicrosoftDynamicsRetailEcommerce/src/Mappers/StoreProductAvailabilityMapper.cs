@@ -125,9 +125,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                     // are equal. Comparing by item id alone would mix up variants of one product.
                     // If several cart lines match, the first one wins.
                     var cartItem = shoppingCartItems.FirstOrDefault(item => item.ItemId == dataItem.ItemId && item.VariantInventoryDimensionId == dataItem.VariantInventoryDimensionId);
-                    // cartItem is used without a null check, so a store item that is not in a
-                    // non-empty cart throws here.
-                    result.ProductDetails = cartItem.ProductDetails;
+                    // A store item that is in no cart line keeps the default ProductDetails.
+                    if (cartItem != null)
+                    {
+                        result.ProductDetails = cartItem.ProductDetails;
+                    }
                 }
 
                 result.RecordId = dataItem.RecordId;
