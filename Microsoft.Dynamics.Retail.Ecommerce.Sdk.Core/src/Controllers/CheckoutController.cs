@@ -665,22 +665,22 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
         {
             // The result is created up front so that, on a service failure, a non-null object is
             // still returned with IsInfoAvailable set to false. Other exception types propagate.
-            GiftCardInformation _giftCard = new GiftCardInformation();
+            GiftCardInformation giftCard = new GiftCardInformation();
             
             try
             {
                 var orderManager = OrderManager.Create(CrtUtilities.GetCommerceRuntime());
                 var giftCardDm = orderManager.GetGiftCard(giftCardNumber);
              
-                _giftCard = CheckoutMapper.ConvertToViewModel(giftCardDm);
-                _giftCard.IsInfoAvailable = true;
+                giftCard = CheckoutMapper.ConvertToViewModel(giftCardDm);
+                giftCard.IsInfoAvailable = true;
             }
             catch (HeadquarterTransactionServiceException)
             {
-                _giftCard.IsInfoAvailable = false;
+                giftCard.IsInfoAvailable = false;
             }
 
-            return _giftCard;
+            return giftCard;
         }
 
         /// <summary>
@@ -789,10 +789,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
         /// <param name="cartTenderLines">The collection of cart tender lines.</param>
         protected virtual void ValidateGiftCardTenderLines(string checkoutCartId, string channelCurrencyCode, IEnumerable<CartTenderLine> cartTenderLines)
         {
-            var giftCardtenderLines = cartTenderLines.Where(tl => !string.IsNullOrWhiteSpace(tl.GiftCardId));
+            var giftCardTenderLines = cartTenderLines.Where(tl => !string.IsNullOrWhiteSpace(tl.GiftCardId));
             // SingleOrDefault throws InvalidOperationException when more than one line carries a
             // gift card id, so only one gift card per order is accepted.
-            var giftCardTenderLine = giftCardtenderLines.SingleOrDefault();
+            var giftCardTenderLine = giftCardTenderLines.SingleOrDefault();
 
             if (giftCardTenderLine != null)
             {

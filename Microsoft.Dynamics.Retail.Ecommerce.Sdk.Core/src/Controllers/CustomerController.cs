@@ -151,8 +151,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
 
             // The view model is copied onto a fresh data-model customer, so only the fields the
             // mapper sets are carried into creation.
-            Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer dmcustomer = CustomerMapper.UpdateDataModel(new Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer(), customer); 
-            Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer newDmCustomer = manager.CreateCustomer(dmcustomer);
+            Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer dmCustomer = CustomerMapper.UpdateDataModel(new Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer(), customer); 
+            Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer newDmCustomer = manager.CreateCustomer(dmCustomer);
             // The map is written only after the runtime has created the customer. This is because
             // it needs the account number that creation assigns. If writing the map throws, the
             // customer record stays created with no user linked to it.
@@ -195,11 +195,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             // customer is created from that party number, not from the email.
             if (string.IsNullOrEmpty(searchResult.AccountNumber))
             {
-                Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer newDmcustomer = new Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer();
-                newDmcustomer.NewCustomerPartyNumber = searchResult.PartyNumber;
+                Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer newDmCustomer = new Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer();
+                newDmCustomer.NewCustomerPartyNumber = searchResult.PartyNumber;
 
                 // create new customer from existing corp. contact
-                dmCustomer = manager.CreateCustomer(newDmcustomer);
+                dmCustomer = manager.CreateCustomer(newDmCustomer);
             }
             else
             {

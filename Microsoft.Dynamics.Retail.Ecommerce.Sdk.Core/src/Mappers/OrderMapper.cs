@@ -54,11 +54,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             }
 
             var runtime = CrtUtilities.GetCommerceRuntime();
-            OrderManager odataOrderManager = OrderManager.Create(runtime);
+            OrderManager orderManager = OrderManager.Create(runtime);
 
             // ToDictionary throws if two delivery options share a Code; lookups by code are exact
             // and case-sensitive.
-            IDictionary<string, DeliveryOption> deliveryOptionsDictionary = odataOrderManager.GetAllDeliveryOptions().ToDictionary(dlvo => dlvo.Code);
+            IDictionary<string, DeliveryOption> deliveryOptionsDictionary = orderManager.GetAllDeliveryOptions().ToDictionary(dlvo => dlvo.Code);
 
             ChannelManager channelManager = ChannelManager.Create(runtime);
             // An empty or whitespace time zone id leaves order dates unconverted.
@@ -118,7 +118,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 
         private ICollection<long> GetProductIdsOfKitComponents(IEnumerable<long> productIdsFromSalesLines, IEnumerable<Product> products, IDictionary<long, long> productMasterIdLookUp)
         {
-            var kitComponentproductIds = new HashSet<long>();
+            var kitComponentProductIds = new HashSet<long>();
             
             // ToDictionary throws if the search results hold two products with the same RecordId.
             Dictionary<long, Product> productIdToProduct = products.ToDictionary(p => p.RecordId);
@@ -141,11 +141,11 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                     ICollection<long> componentProductIds = kitVariant.KitComponentKeyList.Select(kcl => kcl.DistinctProductId).ToList();
 
                     // Store in our collection only unique product ids
-                    kitComponentproductIds.AddRange(componentProductIds);
+                    kitComponentProductIds.AddRange(componentProductIds);
                 }
             }
             
-            return kitComponentproductIds;
+            return kitComponentProductIds;
         }
 
         private ICollection<TransactionItem> GetAllTransactionItems(IEnumerable<SalesOrder> salesOrders)
@@ -206,7 +206,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             // Note that for every variant, the ProductVariant record's recId
             // will be the same for ProductId.
             var productIdToProductDictionary = new Dictionary<long, Product>();
-            var productDictionary = new Dictionary<long, long>();
+            var productIdToMasterIdDictionary = new Dictionary<long, long>();
             foreach (Product product in products)
             {
                 // The first product with a given RecordId wins; later duplicates are ignored.
@@ -219,7 +219,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 // ListingId equals it maps to itself.
                 if (!product.IsMasterProduct)
                 {
-                    productDictionary[product.RecordId] = product.RecordId;
+                    productIdToMasterIdDictionary[product.RecordId] = product.RecordId;
                 }
                 else
                 {
@@ -233,7 +233,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 
                     foreach (long variantId in validVariantIds)
                     {
-                        productDictionary[variantId] = product.RecordId;
+                        productIdToMasterIdDictionary[variantId] = product.RecordId;
                     }
                 }
             }
@@ -246,7 +246,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 long masterProductId = 0;
                 // Lines whose ListingId is not in the map get a null product and are rendered with
                 // placeholder name, image and link.
-                if (productDictionary.TryGetValue(salesLine.ListingId, out masterProductId))
+                if (productIdToMasterIdDictionary.TryGetValue(salesLine.ListingId, out masterProductId))
                 {
                     product = productIdToProductDictionary[masterProductId];
                 }

@@ -685,7 +685,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             {
                 // Every tender line uses the channel's configured currency, whatever the input
                 // line holds.
-                var service = new CommerceRuntime.DataModel.CartTenderLine { Currency = currentCurrency };
+                var cartTenderLine = new CommerceRuntime.DataModel.CartTenderLine { Currency = currentCurrency };
 
                 // Each tender line takes the first payment kind it carries, in this order: card,
                 // tokenized card, gift card, loyalty card. A line with none of these is still
@@ -694,15 +694,15 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 {
                     // Card lines get no amount here, whereas gift card and loyalty lines copy the
                     // requested amount below.
-                    service.TenderTypeId = tenderTypeCreditCardUUID;
-                    service.PaymentCard = ConvertToDataModel(tenderDataLine.PaymentCard);
+                    cartTenderLine.TenderTypeId = tenderTypeCreditCardUUID;
+                    cartTenderLine.PaymentCard = ConvertToDataModel(tenderDataLine.PaymentCard);
                     // The card type id is copied from the converted card so that it matches the
                     // card's CardTypes value.
-                    service.CardTypeId = service.PaymentCard.CardTypes;
+                    cartTenderLine.CardTypeId = cartTenderLine.PaymentCard.CardTypes;
                 }
                 else if (tenderDataLine.TokenizedPaymentCard != null)
                 {
-                    service.TenderTypeId = tenderTypeCreditCardUUID;
+                    cartTenderLine.TenderTypeId = tenderTypeCreditCardUUID;
 
                     // A tokenized card requires the payment connector service account id that was
                     // used to create the token. A blank id stops the whole conversion before any
@@ -714,23 +714,23 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                         throw new ConfigurationException(DataValidationErrors.ObjectNotFound, errorMessage);
                     }
 
-                    service.TokenizedPaymentCard = ConvertToDataModel(tenderDataLine.TokenizedPaymentCard, paymentConnectorServiceAccountId);
-                    service.CardTypeId = service.TokenizedPaymentCard.CardTypes;
+                    cartTenderLine.TokenizedPaymentCard = ConvertToDataModel(tenderDataLine.TokenizedPaymentCard, paymentConnectorServiceAccountId);
+                    cartTenderLine.CardTypeId = cartTenderLine.TokenizedPaymentCard.CardTypes;
                 }
                 else if (!string.IsNullOrEmpty(tenderDataLine.GiftCardId))
                 {
-                    service.Amount = tenderDataLine.Amount;
-                    service.TenderTypeId = tenderTypeGiftCardUUID;
-                    service.GiftCardId = tenderDataLine.GiftCardId;
+                    cartTenderLine.Amount = tenderDataLine.Amount;
+                    cartTenderLine.TenderTypeId = tenderTypeGiftCardUUID;
+                    cartTenderLine.GiftCardId = tenderDataLine.GiftCardId;
                 }
                 else if (!string.IsNullOrEmpty(tenderDataLine.LoyaltyCardId))
                 {
-                    service.Amount = tenderDataLine.Amount;
-                    service.TenderTypeId = tenderTypeLoyaltyCardId;
-                    service.LoyaltyCardId = tenderDataLine.LoyaltyCardId;
+                    cartTenderLine.Amount = tenderDataLine.Amount;
+                    cartTenderLine.TenderTypeId = tenderTypeLoyaltyCardId;
+                    cartTenderLine.LoyaltyCardId = tenderDataLine.LoyaltyCardId;
                 }
 
-                result.Add(service);
+                result.Add(cartTenderLine);
             }
 
             return result;

@@ -166,17 +166,17 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
         /// <summary>
         /// Converts the specified <see cref="ProductAvailableQuantity"/> data model into a view model.
         /// </summary>
-        /// <param name="itemAvailablities">The <see cref="ProductAvailableQuantity"/> to convert.</param>
+        /// <param name="itemAvailabilities">The <see cref="ProductAvailableQuantity"/> to convert.</param>
         /// <returns>A view model equivalent to the provided data model.</returns>
-        internal static IEnumerable<ListingAvailableQuantity> ConvertToViewModel(IEnumerable<ProductAvailableQuantity> itemAvailablities)
+        internal static IEnumerable<ListingAvailableQuantity> ConvertToViewModel(IEnumerable<ProductAvailableQuantity> itemAvailabilities)
         {
             // Unlike the other collection overloads, this one never returns null. A null or empty
             // input gives an empty list.
             List<ListingAvailableQuantity> result = new List<ListingAvailableQuantity>();
-            if (itemAvailablities != null)
+            if (itemAvailabilities != null)
             {
                 ListingAvailableQuantity viewModel;
-                foreach (var itemAvailability in itemAvailablities)
+                foreach (var itemAvailability in itemAvailabilities)
                 {
                     viewModel = ConvertToViewModel(itemAvailability);
                     // Null elements are dropped, so the result can hold fewer entries than the

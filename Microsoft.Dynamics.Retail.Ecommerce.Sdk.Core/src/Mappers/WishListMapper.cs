@@ -82,8 +82,8 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
         /// <returns>A collection of the CommerceListLine data model equivalent to the provided view model.</returns>
         internal static Collection<CommerceListLine> ConvertToDataModel(IEnumerable<WishListLine> wishListLines)
         {
-            // Despite its name, this holds data-model lines. A null input throws in the foreach.
-            Collection<CommerceListLine> viewModelWishListLines = new Collection<CommerceListLine>();
+            // A null input throws in the foreach.
+            Collection<CommerceListLine> dataModelWishListLines = new Collection<CommerceListLine>();
             foreach (WishListLine wishListLine in wishListLines)
             {
                 CommerceListLine dataModelCommerceListLine = new CommerceListLine();
@@ -92,10 +92,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                 dataModelCommerceListLine.CustomerId = wishListLine.CustomerId;
                 dataModelCommerceListLine.ProductId = wishListLine.ProductId;
                 dataModelCommerceListLine.Quantity = wishListLine.Quantity;
-                viewModelWishListLines.Add(dataModelCommerceListLine);
+                dataModelWishListLines.Add(dataModelCommerceListLine);
             }
 
-            return viewModelWishListLines;
+            return dataModelWishListLines;
         }
     }
 }
