@@ -22,8 +22,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
                 // The configuration is applied again on each call even though the Controller
                 // getter already set it when creating the instance.
                 this.Controller.SetConfiguration(this.Configuration);
-                var channelConfiguration = this.Controller.GetChannelConfiguration();
-                response.ChannelConfiguration = channelConfiguration;
+                response.ChannelConfiguration = this.Controller.GetChannelConfiguration();
             });
 
             return response;

@@ -92,9 +92,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
             // The session type is resolved first because signed-in and anonymous sessions keep
             // their cart ids apart.
             SessionType sessionType = this.GetSessionType();
-            string cartId = this.GetCheckoutCartIdFromPersistenceStorage(sessionType);
-
-            return cartId;
+            return this.GetCheckoutCartIdFromPersistenceStorage(sessionType);
         }
 
         /// <summary>
@@ -106,9 +104,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
             // Same two-step lookup as the checkout cart, reading the shopping cart slot for the
             // current session type.
             SessionType sessionType = this.GetSessionType();
-            string cartId = this.GetShoppingCartIdFromPersistenceStorage(sessionType);
-
-            return cartId;
+            return this.GetShoppingCartIdFromPersistenceStorage(sessionType);
         }
 
         /// <summary>

@@ -437,7 +437,6 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
         /// <returns>Shopping cart object.</returns>
         private ShoppingCart GetCheckoutCart(SessionType sessionType, ShoppingCartDataLevel dataLevel)
         {
-            ShoppingCart shoppingCart = null;
             var customerId = string.Empty;
             var posCartId = this.ServiceUtility.GetCheckoutCartIdFromPersistenceStorage(sessionType);
 
@@ -458,9 +457,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Services
 
             // Called for both session types even when the stored checkout id is empty; the
             // controller decides the result in that case.
-            shoppingCart = this.Controller.GetShoppingCart(shoppingCartId: posCartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
-
-            return shoppingCart;
+            return this.Controller.GetShoppingCart(shoppingCartId: posCartId, customerId: customerId, dataLevel: dataLevel, productValidator: this.ProductValidator, searchEngine: this.SearchEngine);
         }
 
         /// <summary>

@@ -188,12 +188,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
                 IEnumerable<Microsoft.Dynamics.Commerce.Runtime.DataModel.SalesLineDeliveryOption> deliveryOptions =
                 orderManager.GetLineDeliveryOptions(shoppingCartId, customerId, lineIds, deliveryAddress);
 
-                orderDeliveryOptions.AddRange<Microsoft.Dynamics.Commerce.Runtime.DataModel.SalesLineDeliveryOption>(deliveryOptions);
+                orderDeliveryOptions.AddRange(deliveryOptions);
             }
 
-            Collection<LineDeliveryOption> lineDeliveryOptions = new ShoppingCartMapper(this.Configuration).ConvertToViewModel(orderDeliveryOptions);
-
-            return lineDeliveryOptions;
+            return new ShoppingCartMapper(this.Configuration).ConvertToViewModel(orderDeliveryOptions);
         }
 
         /// <summary>
@@ -209,8 +207,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
 
             OrderManager orderManager = OrderManager.Create(CrtUtilities.GetCommerceRuntime());
 
-            Microsoft.Dynamics.Commerce.Runtime.DataModel.CartDeliveryPreferences cartDeliveryPreferences;
-            cartDeliveryPreferences = orderManager.GetDeliveryPreferences(shoppingCartId);
+            Microsoft.Dynamics.Commerce.Runtime.DataModel.CartDeliveryPreferences cartDeliveryPreferences = orderManager.GetDeliveryPreferences(shoppingCartId);
 
             return CheckoutMapper.ConvertToViewModel(cartDeliveryPreferences);
         }
@@ -696,9 +693,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             var channelConfiguration = channelManager.GetChannelConfiguration();
             var channelCurrencyCode = channelConfiguration.Currency;
 
-            List<CartTenderLine> cartTenderLines = new List<CartTenderLine>();
-
-            cartTenderLines = new ShoppingCartMapper(this.Configuration).ConvertToDataModel(tenderDataLines);
+            List<CartTenderLine> cartTenderLines = new ShoppingCartMapper(this.Configuration).ConvertToDataModel(tenderDataLines);
 
             // Must run before the sign and total checks below, because it overwrites the credit
             // card line amount with whatever is still due. The amount the client sent for that

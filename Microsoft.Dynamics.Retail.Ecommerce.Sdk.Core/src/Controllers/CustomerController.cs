@@ -134,8 +134,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
                 return null;
             }
 
-            Customer customer = CustomerMapper.ConvertToViewModel(dataModelCustomer);
-            return customer;
+            return CustomerMapper.ConvertToViewModel(dataModelCustomer);
         }
 
         /// <summary>
@@ -157,8 +156,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             // it needs the account number that creation assigns. If writing the map throws, the
             // customer record stays created with no user linked to it.
             this.CreateUserCustomerMap(newDmCustomer, userId);
-            Customer createdCustomer = CustomerMapper.ConvertToViewModel(newDmCustomer);
-            return createdCustomer;
+            return CustomerMapper.ConvertToViewModel(newDmCustomer);
         }
 
         /// <summary>
@@ -215,7 +213,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
 
             // The result is mapped from the customer that was either created or fetched, whichever
             // branch ran.
-            return CustomerMapper.ConvertToViewModel(dmCustomer); ;
+            return CustomerMapper.ConvertToViewModel(dmCustomer);
         }
 
         /// <summary>
@@ -283,7 +281,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             // their current values when it is written back.
             Microsoft.Dynamics.Commerce.Runtime.DataModel.Customer dmCustomer = manager.GetCustomer(customer.AccountNumber);
             dmCustomer = CustomerMapper.UpdateDataModel(dmCustomer, customer);
-            dmCustomer = manager.UpdateCustomer(dmCustomer);
+            manager.UpdateCustomer(dmCustomer);
         }
 
         /// <summary>
@@ -409,8 +407,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
                 return null;
             }
 
-            Collection<Address> addressList = CustomerMapper.ConvertToViewModel(dmCustomer.Addresses);
-            return addressList;
+            return CustomerMapper.ConvertToViewModel(dmCustomer.Addresses);
         }
 
         /// <summary>
@@ -542,7 +539,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             UserCustomerMap newMap = new UserCustomerMap
             {
                 CustomerId = dmCustomer.AccountNumber,
-                CustomerVerifiedDateTime = Convert.ToDateTime(DateTime.UtcNow),
+                CustomerVerifiedDateTime = DateTime.UtcNow,
                 Status = UserCustomerMapStatus.Active,
                 UserId = userId
             };

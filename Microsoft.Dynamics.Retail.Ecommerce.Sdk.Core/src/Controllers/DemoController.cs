@@ -29,9 +29,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
 
             // Default query settings are used, so the size and paging of the result are whatever
             // those defaults give.
-            var categoryHierarchy = channelManager.GetChannelCategoryHierarchy(querySettings).Results;
-
-            return categoryHierarchy;
+            return channelManager.GetChannelCategoryHierarchy(querySettings).Results;
         }
 
         /// <summary>
@@ -58,9 +56,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
             ProductManager productManager = ProductManager.Create(commerceRuntime);
             // A product that belongs to several categories may be returned by each of them. Paging
             // follows the default query settings.
-            var productCollection = productManager.SearchProducts(searchCriteria, new QueryResultSettings()).Results;
-
-            return productCollection;
+            return productManager.SearchProducts(searchCriteria, new QueryResultSettings()).Results;
         }
 
         /// <summary>

@@ -305,7 +305,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
                 // and applied line by line in memory and are only saved together below.
                 CartLine cartLine = cart.CartLines.Where(l => l.LineId == i.LineId).Single();
 
-                cartLine.Quantity = (decimal)i.Quantity;
+                cartLine.Quantity = i.Quantity;
             }
 
             // Full calculation is used after a quantity change so that totals, discounts and taxes
@@ -379,16 +379,14 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Controllers
                 // The source line ids are taken from the view model read before the add, so only
                 // lines present at that moment are removed.
                 IEnumerable<string> lineIds = sourceSdkCart.Items.Select(i => i.LineId);
-                sourceSdkCart = this.RemoveItems(sourceShoppingCartId, customerId, lineIds, dataLevel, productValidator, searchEngine);
+                this.RemoveItems(sourceShoppingCartId, customerId, lineIds, dataLevel, productValidator, searchEngine);
 
                 return destinationSdkCart;
             }
 
             // With an empty or missing source cart nothing is moved and the destination is
             // returned unchanged; this throws CartNotFound if the destination does not exist.
-            SdkModel.ShoppingCart shoppingCart = this.GetShoppingCart(destinationShoppingCartId, customerId, dataLevel, productValidator, searchEngine);
-
-            return shoppingCart;
+            return this.GetShoppingCart(destinationShoppingCartId, customerId, dataLevel, productValidator, searchEngine);
         }
 
         /// <summary>

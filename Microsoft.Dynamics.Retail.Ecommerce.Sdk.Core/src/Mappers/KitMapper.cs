@@ -61,11 +61,10 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
                     // is handed on as a whole to the quantity and price step below.
                     Dictionary<long, long> variantToMasterLookup = new Dictionary<long, long>();
                     long cartItemId = transactionItem.ProductId;
-                    ProductVariant variant = null;
                     // SingleOrDefault throws if two variants of one kit share the cart line's
                     // product id; null means this cart line is not a variant of this kit and is
                     // left untouched.
-                    variant = product.CompositionInformation.VariantInformation.Variants.Where(v => v.DistinctProductVariantId == cartItemId).SingleOrDefault();
+                    ProductVariant variant = product.CompositionInformation.VariantInformation.Variants.Where(v => v.DistinctProductVariantId == cartItemId).SingleOrDefault();
                     if (variant != null)
                     {
                         transactionItem.ItemType = Models.TransactionItemType.Kit;
@@ -259,7 +258,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 
                 // Component properties may be keyed by the exact product id or by its master's id;
                 // the exact id is tried first.
-                if (kitComponentProductProperties.TryGetValue((long)kitComponentProductId, out componentDetails))
+                if (kitComponentProductProperties.TryGetValue(kitComponentProductId, out componentDetails))
                 {
                     // Quantity is stored as a decimal; Convert.ToInt32 rounds it to the nearest
                     // integer, so 2.5 becomes 2 and 3.5 becomes 4.

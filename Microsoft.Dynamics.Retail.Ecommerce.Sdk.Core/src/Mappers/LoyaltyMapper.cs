@@ -283,10 +283,9 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
             // Without a configured time zone the stored UTC values are shown unchanged.
             if (!string.IsNullOrWhiteSpace(timeZoneInfoId))
             {
-                TimeZoneInfo storeTimeZone;
                 // FindSystemTimeZoneById throws when the id is not a time zone known to the
                 // server.
-                storeTimeZone = TimeZoneInfo.FindSystemTimeZoneById(timeZoneInfoId);
+                TimeZoneInfo storeTimeZone = TimeZoneInfo.FindSystemTimeZoneById(timeZoneInfoId);
                 // ConvertTimeFromUtc throws ArgumentException if the value's Kind is Local.
                 entryDate = TimeZoneInfo.ConvertTimeFromUtc(loyaltyCardTransaction.EntryDateTime, storeTimeZone);
                 expirationDate = TimeZoneInfo.ConvertTimeFromUtc(loyaltyCardTransaction.ExpirationDate, storeTimeZone);
@@ -338,8 +337,7 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
         {
             // Only the current page of results is converted; paging details of the result are
             // dropped.
-            ReadOnlyCollection<DataModel.LoyaltyCardTransaction> list = pagedResult.Results;
-            return ConvertToViewModel(list);
+            return ConvertToViewModel(pagedResult.Results);
         }
     }
 }

@@ -1,8 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Linq;
-
 namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 {
     using System;
@@ -321,22 +316,20 @@ namespace Microsoft.Dynamics.Retail.Ecommerce.Sdk.Core.Mappers
 
             foreach (Listing listing in listings)
             {
-                Listing currentListing = listing;
-
                 // Quantities of zero are rejected along with negative ones, so every listing that
                 // reaches the product lookup has a positive quantity.
-                if (currentListing.Quantity <= 0)
+                if (listing.Quantity <= 0)
                 {
-                    string message = string.Format("The quantity of a listing cannot be negative - Listing {0} Quantity {1}", currentListing.ListingId, currentListing.Quantity);
+                    string message = string.Format("The quantity of a listing cannot be negative - Listing {0} Quantity {1}", listing.ListingId, listing.Quantity);
                     throw new DataValidationException(DataValidationErrors.InvalidQuantity, message);
                 }
 
                 // Only the first listing for each ListingId is kept and later duplicates are
                 // silently dropped. Two listings for the same product with quantities 2 and 3
                 // produce one cart line of quantity 2, not 5.
-                if (!inputListings.ContainsKey(currentListing.ListingId))
+                if (!inputListings.ContainsKey(listing.ListingId))
                 {
-                    inputListings.Add(currentListing.ListingId, currentListing);
+                    inputListings.Add(listing.ListingId, listing);
                 }
             }
 
